@@ -1,0 +1,43 @@
+namespace DataSetLoading
+{
+    /// <summary>
+    /// Тип исследования
+    /// </summary>
+    public enum DataSetType
+    {
+        /// <summary>
+        /// Тип исследования для аппарата Jalbetor
+        /// </summary>
+        JALBETOR_LBV,
+        /// <summary>
+        /// Тип исследования для аппарата Miralite
+        /// </summary>
+        MIRALITE_MLC,
+        /// <summary>
+        /// Тип исследования для аппарата Jalbetor7
+        /// </summary>
+        MIRANEO_M3D,
+        /// <summary>
+        /// Тип исследования для аппарата Монолит в классическом режиме
+        /// </summary>
+        MONOLITH_CFG_CLASSIC,
+        /// <summary>
+        /// Тип исследования для аппарата Монолит в расширенном режиме
+        /// </summary>
+        MONOLITH_CFG_ADVANCED,
+        /// <summary>
+        /// Тип исследования для аппарата Интроскоп.
+        /// Стандартное исследование.
+        /// </summary>
+        INTROVISOR_SGR,
+        /// <summary>
+        /// Тип исследования для аппарата Интроскоп.
+        /// Сканмап - сборк кадров исследования в единый VLM-объем.
+        /// </summary>
+        INTROVISOR_SCM,
+        /// <summary>
+        /// Простое исследование
+        /// </summary>
+        SIMPLE_VOLUME
+    }
+}

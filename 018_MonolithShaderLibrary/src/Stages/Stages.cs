@@ -1,0 +1,38 @@
+namespace MonolithShaderLibrary.Stages {
+
+    using System;
+
+    /// <summary>Интерфейс этапа фильтрации гауссовским фильтром.</summary>
+    public interface IGaussScalarStageParameters {
+        /// <summary>
+        /// Used only as the divisor of the signal frequency, giving cycles per sample, so it must
+        /// be non-zero.
+        /// </summary>
+        Single GaussADCFreqency { get; }
+        Single GuassSignalFrequency { get; }
+        Boolean GaussFilterBandwidth100pc { get; }
+    }
+
+
+
+    /// <summary>Интерфейс параметров обработки регулярных помех.</summary>
+    public interface IRegularStageParameters {
+        Single RegularADCFreqency { get; }
+    }
+
+
+
+    /// <summary>Интерфейс параметров реконструкции.</summary>
+    public interface ISaftStageParameters {
+        /// <summary>
+        /// Lengths in mm and velocity must share the same length unit, and velocity and frequency
+        /// the same time unit.
+        /// </summary>
+        Single SaftReconstructionStep_mm { get; }
+        Single SaftSignalStepX_mm { get; }
+        Single SaftSignalStepY_mm { get; }
+        Single SaftSpeed { get; }
+        Single SaftFrequency { get; }
+    }
+
+}
