@@ -63,7 +63,7 @@ namespace RenderingBaseLibrary
             GL.BufferData(Target, (System.IntPtr) dataSize, data, Usage);
             // dataSize is in bytes, so 10 floats pass 40. GL's reported size must match it exactly
             // or this throws.
-            GL.GetBufferParameter(Target, BufferParameterName.BufferSize, out var test);
+            GL.GetBufferParameter(Target, BufferParameterName.BufferSize, out int test);
             if (dataSize != test)
                 throw new System.ApplicationException("Buffer data not uploaded correctly");
             UnBind();
@@ -75,7 +75,7 @@ namespace RenderingBaseLibrary
             // http://www.opengl.org/wiki/VBO
             Bind();
             GL.BufferData(Target, (System.IntPtr) dataSize, data, Usage);
-            GL.GetBufferParameter(Target, BufferParameterName.BufferSize, out var test);
+            GL.GetBufferParameter(Target, BufferParameterName.BufferSize, out int test);
             if (dataSize != test)
                 throw new System.ApplicationException("Buffer data not uploaded correctly");
             UnBind();

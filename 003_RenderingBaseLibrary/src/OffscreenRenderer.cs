@@ -35,10 +35,10 @@ namespace RenderingBaseLibrary
             _wi = new NativeWindow().WindowInfo;
             // 32-bit colour, 24-bit depth, no stencil and 8 samples.
             _context = new GraphicsContext(new GraphicsMode(32, 24, 0, 8), _wi);
-            _context.LoadAll();
-            // Every later GL call, including the FBO and texture setup, needs this context to be
-            // current on the calling thread.
+            // Every later GL call, including the FBO and texture setup and LoadAll itself, needs
+            // this context to be current on the calling thread.
             _context.MakeCurrent(_wi);
+            _context.LoadAll();
             _width = 400;
             _height = 400;
         }
@@ -51,14 +51,16 @@ namespace RenderingBaseLibrary
         {
             _wi = new NativeWindow().WindowInfo;
             _context = new GraphicsContext(new GraphicsMode(32, 24, 0, 8), _wi);
-            _context.LoadAll();
             _context.MakeCurrent(_wi);
+            _context.LoadAll();
             _width = 400;
             _height = 400;
         }
 
         public Bitmap Render(Action method, bool flipBitmapY = true)
         {
+            // Each scene window owns a context, so the one of this renderer is made current first.
+            _context.MakeCurrent(_wi);
             // The bitmap and the read-back both use the current size, so SetBitmapSize must be
             // called before Render for the sizes to match.
             var map = new Bitmap(_width, _height);
@@ -117,6 +119,7 @@ namespace RenderingBaseLibrary
             {
                 _width = width;
                 _height = height;
+                _context.MakeCurrent(_wi);
                 // The texture and depth buffer are fixed in size, so both are freed and rebuilt at
                 // the new size.
                 DisposeFBO();

@@ -23,7 +23,7 @@ namespace MonolithShaderLibrary {
         protected IMonolithContainer _config;
 
         /// <summary>Выполнена реконструкция данных.</summary>
-        protected Boolean _isReconstructed;
+        protected bool _isReconstructed;
 
 
         // Компоненты и этапы

@@ -209,7 +209,7 @@ namespace RenderingBaseLibrary.Objects
 
             GL.Enable(EnableCap.Lighting);
             GL.Enable(EnableCap.Blend);
-            GL.BlendFunc(BlendingFactor.SrcAlpha, BlendingFactor.OneMinusSrcAlpha);
+            GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
             // Culling is off so back faces draw in the back colour; it is turned back on at the
             // end.
             GL.Disable(EnableCap.CullFace);

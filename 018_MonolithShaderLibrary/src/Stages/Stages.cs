@@ -21,18 +21,4 @@ namespace MonolithShaderLibrary.Stages {
     }
 
 
-
-    /// <summary>Интерфейс параметров реконструкции.</summary>
-    public interface ISaftStageParameters {
-        /// <summary>
-        /// Lengths in mm and velocity must share the same length unit, and velocity and frequency
-        /// the same time unit.
-        /// </summary>
-        Single SaftReconstructionStep_mm { get; }
-        Single SaftSignalStepX_mm { get; }
-        Single SaftSignalStepY_mm { get; }
-        Single SaftSpeed { get; }
-        Single SaftFrequency { get; }
-    }
-
 }
