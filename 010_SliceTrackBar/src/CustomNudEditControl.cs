@@ -322,9 +322,10 @@ namespace SliceTrackBar
         (!string.IsNullOrEmpty(edit.Text) &&
         (edit.Text.Length != 1 || edit.Text != "-"))) {
         currentValueChanged = false;
-        // Set before the write so the resulting TextChanged is not taken as user input.
-        changingText = true;
+        // Set before the write so the resulting TextChanged is not taken as user input. Writing
+        // the same text raises no TextChanged, so then it stays clear for the next typed text.
         string num = GetNumberText(offset + currentValue);
+        changingText = edit.Text != num;
         edit.Text = num;
       }
     }

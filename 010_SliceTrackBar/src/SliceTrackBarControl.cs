@@ -325,7 +325,7 @@ namespace SliceTrackBar
           sliceModeChanging = true;
 
           switch (SliceMode) {
-            case SliceMode.Single:
+            case SliceMode.Slice:
             // Single mode saves the gate and puts both handles on currentSlice. Gated mode saves
             // the start as currentSlice and restores the gate.
             currentGateStart = handle.StartSlice;
@@ -404,7 +404,7 @@ namespace SliceTrackBar
     /// </summary>
     public int CurrentSlice {
       // In Gated mode the stored slice is returned, not the handle's.
-      get { return sliceMode == SliceMode.Single
+      get { return sliceMode == SliceMode.Slice
         ? handle.StartSlice
         : currentSlice; }
       set {
@@ -417,7 +417,7 @@ namespace SliceTrackBar
           value = TotalSlices - 1;
         }
         currentSlice = value;
-        if (sliceMode == SliceMode.Single) {
+        if (sliceMode == SliceMode.Slice) {
           handle.StartSlice = currentSlice;
           handle.EndSlice = currentSlice;
 
@@ -429,7 +429,7 @@ namespace SliceTrackBar
 
     public Point CurrentGate {
       get {
-        return sliceMode == SliceMode.Single
+        return sliceMode == SliceMode.Slice
           ? new Point(currentGateStart, currentGateEnd)
           : new Point(handle.StartSlice, handle.EndSlice);
       }

@@ -187,9 +187,9 @@ namespace ViewerControls
         /// </summary>
         public void SetGuiToPlanes()
         {
-            BSlider.SliceMode = SliceTrackBar.SliceMode.Plane;
-            CSlider.SliceMode = SliceTrackBar.SliceMode.Plane;
-            DSlider.SliceMode = SliceTrackBar.SliceMode.Plane;
+            BSlider.SliceMode = SliceTrackBar.SliceMode.Slice;
+            CSlider.SliceMode = SliceTrackBar.SliceMode.Slice;
+            DSlider.SliceMode = SliceTrackBar.SliceMode.Slice;
 
             bPlanesVisible = false;
             cPlanesVisible = false;
@@ -201,9 +201,9 @@ namespace ViewerControls
         /// </summary>
         public void SetGuiToGated()
         {
-            BSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            CSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            DSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            BSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            CSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            DSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
 
             bPlanesVisible = false;
             cPlanesVisible = false;
@@ -239,9 +239,9 @@ namespace ViewerControls
             PlaneButtonChecked = false;
             GateButtonChecked = false;
 
-            BSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            CSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            DSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            BSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            CSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            DSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
 
             BSlider.Reset();
             CSlider.Reset();
@@ -283,9 +283,9 @@ namespace ViewerControls
             PlaneButtonChecked = false;
             GateButtonChecked = true;
 
-            BSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            CSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
-            DSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            BSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            CSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
+            DSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
 
             // Offset, size and slice count are set before the current slice and gate, which index
             // into that slice count.
@@ -696,7 +696,7 @@ namespace ViewerControls
             this.BSlider.Name = "BSlider";
             this.BSlider.Offset = 0D;
             this.BSlider.Size = new System.Drawing.Size(45, 620);
-            this.BSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            this.BSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
             this.BSlider.SliderColor = System.Drawing.Color.Red;
             this.BSlider.TabIndex = 3;
             this.BSlider.TitelFont = new System.Drawing.Font("Century Gothic", 16F, System.Drawing.FontStyle.Bold,
@@ -721,7 +721,7 @@ namespace ViewerControls
             this.CSlider.Name = "CSlider";
             this.CSlider.Offset = 0D;
             this.CSlider.Size = new System.Drawing.Size(45, 620);
-            this.CSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            this.CSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
             this.CSlider.SliderColor = System.Drawing.Color.Lime;
             this.CSlider.TabIndex = 4;
             this.CSlider.TitelFont = new System.Drawing.Font("Century Gothic", 16F, System.Drawing.FontStyle.Bold,
@@ -746,7 +746,7 @@ namespace ViewerControls
             this.DSlider.Name = "DSlider";
             this.DSlider.Offset = 0D;
             this.DSlider.Size = new System.Drawing.Size(45, 620);
-            this.DSlider.SliceMode = SliceTrackBar.SliceMode.Gate;
+            this.DSlider.SliceMode = SliceTrackBar.SliceMode.Gated;
             this.DSlider.SliderColor = System.Drawing.Color.Blue;
             this.DSlider.TabIndex = 5;
             this.DSlider.TitelFont = new System.Drawing.Font("Century Gothic", 16F, System.Drawing.FontStyle.Bold,
