@@ -40,8 +40,8 @@ namespace RenderingPresentation
         {
             this.scaleThickness = scaleThickness;
 
-            this.XScale = CreateScale(ObjectAlignment.Horizontal);
-            this.YScale = CreateScale(ObjectAlignment.Vertical);
+            this.XScale = CreateScale(ObjectAlignment.Top);
+            this.YScale = CreateScale(ObjectAlignment.Left);
 
             this.XYLabel = new AxisLabel();
             this.XYLabel.Dock = DockStyle.None;

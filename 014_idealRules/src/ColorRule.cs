@@ -31,7 +31,7 @@ namespace idealRules
 			this.SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw
 					| ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
 
-			_edit = Languages.Application.GuiResource.Edit;
+			_edit = Dictionary.Languages.Application.GuiResource.Edit;
 
 			InitializeComponent();
 			InitContextMenu();

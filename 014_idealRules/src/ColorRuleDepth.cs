@@ -35,7 +35,7 @@ namespace idealRules
 			{
 				// Max is passed first, in the same order as the base class's 100, 0.
 				scale.SetDisplayedMinMaxValues(_ColorMax, _ColorMin);
-				scale.Unit = Languages.Unit.GuiResource.mm;
+				scale.Unit = Dictionary.Languages.Unit.GuiResource.mm;
 				scale.LabelFont = new Font("Arial", 11.33f, GraphicsUnit.Pixel);
 			}
 			else
@@ -58,7 +58,7 @@ namespace idealRules
         public override void UpdateGui()
 		{
             base.UpdateGui();
-			scale.Unit = Languages.Unit.GuiResource.mm;
+			scale.Unit = Dictionary.Languages.Unit.GuiResource.mm;
             this.Invalidate();
         }
 	}

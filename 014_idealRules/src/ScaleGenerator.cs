@@ -193,15 +193,16 @@ namespace idealRules
             // Tick count from the step. Values just under a whole number are rounded up, so float
             // error does not drop the last tick.
             int numberOfTicks = FloatToInt(range / tickInterval);
-            string format = "{0:0.#}";
+            // One decimal, and one more for each power of ten the step lies under 0.1, so a step
+            // of 0.05 shows 0.05, 0.1, 0.15.
+            string format = "{0:0." + new string('#', Math.Max(1, (int)Math.Ceiling(-Math.Log10(tickInterval)))) + "}";
 
             //generate tick positions and labels
             for (int i = 0; i <= numberOfTicks && i < 200; i++)
             {
                 double value = (min + (i * m * tickInterval));
                 tickPositions.Add(value);
-                // Rounding to 6 places removes float noise. The "0.#" format then keeps one
-                // decimal, so 0.25 shows as "0.3".
+                // Rounding to 6 places removes float noise.
                 tickLabels.Add(string.Format(format, Math.Round(value, 6)));
             }
             //unit
@@ -253,12 +254,13 @@ namespace idealRules
             if (minimum < maximum)
             {
                 // The nice limits were rounded outward; these loops step them back inside the
-                // requested limits, so every tick lies within [minimum, maximum].
-                while (currentMinValue < minimum)
+                // requested limits, so every tick lies within [minimum, maximum]. A limit off by
+                // less than 1/256 of a step (float error, as 3 * 0.1 > 0.3) counts as inside.
+                while (minimum - currentMinValue > spaceBetweenTicks / 256)
                 {
                     currentMinValue += spaceBetweenTicks;
                 }
-                while (currentMaxValue > maximum)
+                while (currentMaxValue - maximum > spaceBetweenTicks / 256)
                 {
                     currentMaxValue -= spaceBetweenTicks;
                 }
@@ -266,11 +268,11 @@ namespace idealRules
             else
             {
                 // Same adjustment for a reversed range, stepping in the opposite direction.
-                while (currentMinValue > minimum)
+                while (currentMinValue - minimum > spaceBetweenTicks / 256)
                 {
                     currentMinValue -= spaceBetweenTicks;
                 }
-                while (currentMaxValue < maximum)
+                while (maximum - currentMaxValue > spaceBetweenTicks / 256)
                 {
                     currentMaxValue += spaceBetweenTicks;
                 }
