@@ -2,8 +2,8 @@ namespace MonolithShaderLibrary.Stages
 {
     /// <summary>
     /// Read-only contract for the SAFT stage: reconstruction grid step and scan steps are in
-    /// millimetres, while speed is in m/s and frequency in Hz, so implementers must keep these
-    /// units distinct when deriving wavelength or delays.
+    /// millimetres, speed in mm/us and the ADC frequency in MHz, as the readers pass them: the
+    /// shader takes speed over frequency as the echo path per sample in mm.
     /// </summary>
     public interface ISaftStageParameters
     {
@@ -35,12 +35,12 @@ namespace MonolithShaderLibrary.Stages
 
         /// <summary>
         /// Получает скорость распространения ультразвуковых колебаний
-        /// в однородной среде (м/с).
+        /// в однородной среде (мм/мкс).
         /// </summary>
         float SaftSpeed { get; }
 
         /// <summary>
-        /// Получает частоту ультразвуковых колебаний (Гц).
+        /// Получает частоту дискретизации АЦП (МГц).
         /// </summary>
         float SaftFrequency { get; }
         #endregion    
