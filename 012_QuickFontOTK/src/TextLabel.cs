@@ -37,7 +37,7 @@ namespace QuickFontOTK
         /// <summary>
         /// Needs a Fonts folder next to the executable holding the bundled font.
         /// </summary>
-        public TextLabel(float size) : base(Path.GetDirectoryName(Application.ExecutablePath) + "\\Fonts\\OpenSans-Light.ttf", size, FontStyle.Bold)
+        public TextLabel(float size) : base(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Fonts", "OpenSans-Light.ttf"), size, FontStyle.Bold)
         {
 
         }
