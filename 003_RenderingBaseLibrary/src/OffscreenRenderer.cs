@@ -57,6 +57,14 @@ namespace RenderingBaseLibrary
             _height = 400;
         }
 
+        /// <summary>
+        /// Makes this renderer's context current, for GL work done outside Render.
+        /// </summary>
+        public void MakeCurrent()
+        {
+            _context.MakeCurrent(_wi);
+        }
+
         public Bitmap Render(Action method, bool flipBitmapY = true)
         {
             // Each scene window owns a context, so the one of this renderer is made current first.

@@ -31,6 +31,7 @@ namespace RenderingSimpleVolumeLibrary
 
         public override void Dispose()
         {
+            _renderer.MakeCurrent();
             _dataGeometry = null;
             _imageData = null;
 
@@ -69,6 +70,8 @@ namespace RenderingSimpleVolumeLibrary
             _dataGeometry = dataGeometry;
             _imageData = input;
 
+            // The volume's textures and shaders belong with this window's context.
+            _renderer.MakeCurrent();
             if (_volume != null) _volume.Dispose();
             _volume = new Volume(_dataGeometry, _imageData, VolumeRaycastMode.MIP);
             _volume.Camera = _camera;
@@ -100,6 +103,7 @@ namespace RenderingSimpleVolumeLibrary
                 colorMap.Add(colors[i].AmplitudeInPercent, colors[i].CurrentColor);
             }
 
+            _renderer.MakeCurrent();
             _volume.SetColorTable(colorMap);
         }
 
@@ -142,6 +146,7 @@ namespace RenderingSimpleVolumeLibrary
             RenderingMode = DataRenderingMode.MipRaycasting;
             if (_volume != null)
             {
+                _renderer.MakeCurrent();
                 _volume.Mode = VolumeRaycastMode.MIP;
                 _volume.Visible = true;
                 if (_cubes != null) _cubes.Visible = false;
@@ -151,6 +156,7 @@ namespace RenderingSimpleVolumeLibrary
         public void SetTextureRendering()
         {
             RenderingMode = DataRenderingMode.TextureMapping;
+            _renderer.MakeCurrent();
             _volume.Mode = VolumeRaycastMode.TextureMapping;
             _volume.Visible = true;
             if (_cubes != null) _cubes.Visible = false;

@@ -5,6 +5,7 @@ using RenderingDataBaseLibrary;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 
 namespace RenderingSimpleVolumeLibrary
 {
@@ -325,7 +326,7 @@ namespace RenderingSimpleVolumeLibrary
             string path = AppDomain.CurrentDomain.BaseDirectory;
 
             Shader vertexShader = new Shader(ShaderType.VertexShader);
-            vertexShader.LoadFromFile(path + "\\shaders\\volume_raycast.vs");
+            vertexShader.LoadFromFile(Path.Combine(path, "shaders", "volume_raycast.vs"));
             _program.AttachShader(vertexShader);
 
             Shader shader = new Shader(ShaderType.FragmentShader);
@@ -334,10 +335,10 @@ namespace RenderingSimpleVolumeLibrary
             switch (_mode)
             {
                 case VolumeRaycastMode.MIP:
-                    shader.LoadFromFile(path + "\\shaders\\volume_raycast_mip.fs");
+                    shader.LoadFromFile(Path.Combine(path, "shaders", "volume_raycast_mip.fs"));
                     break;
                 case VolumeRaycastMode.TextureMapping:
-                    shader.LoadFromFile(path + "\\shaders\\volume_raycast_texture.fs");
+                    shader.LoadFromFile(Path.Combine(path, "shaders", "volume_raycast_texture.fs"));
                     break;
             }
 

@@ -310,6 +310,7 @@ namespace RenderingSimpleVolumeLibrary
     /// </summary>
     public void DataModified()
     {
+      _renderer.MakeCurrent();
       _volume.Init();
     }
   }
