@@ -32,9 +32,9 @@ namespace RegisterHandler
         {
             switch (type)
             {
-                case SoftwareTypeEnum.Calculation:
+                case SoftwareTypeEnum.Concrete:
                     return IWCname;
-                case SoftwareTypeEnum.Model:
+                case SoftwareTypeEnum.Metal:
                     return IWMname;
                 default:
                     throw new Exception("Registry Software Enum Extend");

@@ -55,7 +55,7 @@ namespace RegisterHandler
                 // Product key existing means the tool has started before for this user.
                 foreach (string subkeyName in RegKey.GetSubKeyNames())
                 {
-                    if (subkeyName == RegisterHandler.IWtranslator.IWname(type))
+                    if (string.Equals(subkeyName, RegisterHandler.IWtranslator.IWname(type), StringComparison.OrdinalIgnoreCase))
                     {
                         isFirst = false;
                         // Leaves only the lambda; isFirst is already false.
