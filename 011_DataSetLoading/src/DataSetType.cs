@@ -38,6 +38,18 @@ namespace DataSetLoading
         /// <summary>
         /// Простое исследование
         /// </summary>
-        SIMPLE_VOLUME
+        SIMPLE_VOLUME,
+        /// <summary>
+        /// Monolith data set of .ascan files (TcfRaw and TcfSaft readers).
+        /// </summary>
+        MONOLITH_TCF,
+        /// <summary>
+        /// Data set of *_*.bin A-scan files (LieSaft reader).
+        /// </summary>
+        LAUS_LIE,
+        /// <summary>
+        /// Data set without a volume (017 marks its DataSetInfo IsNoVolume); no reader sets it yet.
+        /// </summary>
+        Ivision
     }
 }
