@@ -95,7 +95,7 @@ namespace DataSetLoading
 
 			for (int i = 0; i < names.Length; i++)
 			{
-				names[i] = names[i].Replace(dirName + "\\", "");
+				names[i] = names[i].Replace(dirName + Path.DirectorySeparatorChar, "");
 				names[i] = names[i].Replace(".raw", "");
 				names[i] = names[i].Replace(".RAW", "");
 				int ind = names[i].LastIndexOf("_");

@@ -134,9 +134,9 @@ namespace DataSetLoading
 
 			for (int i = 0; i < names.Length; i++)
 			{
-				// Strips the directory with a backslash separator and removes the extension in
+				// Strips the directory and its separator and removes the extension in
 				// either case, leaving just "<H>_<V>".
-				names[i] = names[i].Replace(dirName + "\\", "");
+				names[i] = names[i].Replace(dirName + Path.DirectorySeparatorChar, "");
 				names[i] = names[i].Replace(".raw", "");
 				names[i] = names[i].Replace(".RAW", "");
 				int ind = names[i].LastIndexOf("_");
@@ -377,7 +377,7 @@ namespace DataSetLoading
 
 			// Construction, calculation and disposal of the reconstructor all run through this one
 			// worker thread.
-			CudaSingleThreadWorker worker = new CudaSingleThreadWorker(System.Threading.ThreadPriority.Normal);
+			ShaderCommonLibrary.SingleThreadWorker worker = new ShaderCommonLibrary.SingleThreadWorker(System.Threading.ThreadPriority.Normal);
             try
             {
                 DataSetProcessingOnCUDA.A1220Monolith _saft = null;

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using DataSetStructures;
-using VolumeLoading;
 
 namespace DataSetLoading
 {

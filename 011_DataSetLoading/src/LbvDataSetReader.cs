@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using DataSetStructures;
-using VolumeLoading;
 
 namespace DataSetLoading
 {
@@ -136,7 +134,7 @@ namespace DataSetLoading
 
             for (int i = 0; i < lbvFiles.Length; i++)
             {
-                lbvFiles[i] = lbvFiles[i].Replace(path + "\\", "");
+                lbvFiles[i] = lbvFiles[i].Replace(path + Path.DirectorySeparatorChar, "");
                 lbvFiles[i] = lbvFiles[i].Replace(".lbv", "");
                 lbvFiles[i] = lbvFiles[i].Replace(".LBV", "");
                 int hyphenPos = lbvFiles[i].LastIndexOf("-");
@@ -192,7 +190,7 @@ namespace DataSetLoading
         {
             string path = Path.GetDirectoryName(fileName);
             string lbvFile = fileName;
-            lbvFile = lbvFile.Replace(path + "\\", "");
+            lbvFile = lbvFile.Replace(path + Path.DirectorySeparatorChar, "");
             lbvFile = lbvFile.Replace(".lbv", "");
             lbvFile = lbvFile.Replace(".LBV", "");
             int hyphenPos = lbvFile.LastIndexOf("-");
@@ -405,7 +403,7 @@ namespace DataSetLoading
             // Проверка, каких файлов больше: бинарных или сигнальных
             bool isOnlyBIN = ReadBin();
 
-            string folderName = Path.GetDirectoryName(fileName) + "\\";
+            string folderName = Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar;
 
             int dataSetCount = pixelHorizLimit * pixelDepthLimit * pixelVertFromFile;
             dataSet = new ushort[dataSetCount];
@@ -474,7 +472,7 @@ namespace DataSetLoading
             int bins = 0;
             int sigs = 0;
 
-            string folderName = Path.GetDirectoryName(fileName) + "\\";
+            string folderName = Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar;
 
             for (int i = firstVertPosition; i <= lastVertPosition; i++)
             {

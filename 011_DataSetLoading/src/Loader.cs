@@ -1,7 +1,5 @@
 using System.IO;
 using System.Windows.Forms;
-using DataSetStructures;
-using VlmData;
 
 namespace DataSetLoading
 {

@@ -234,7 +234,7 @@ namespace DataSetLoading
                 }
 
                 // Dir with binary file
-                subDirs[i] = subDirs[i].Replace( dataPath + "\\", "" );         // Cut parent dir path from current dir path
+                subDirs[i] = subDirs[i].Replace( dataPath + Path.DirectorySeparatorChar, "" );         // Cut parent dir path from current dir path
                 // Position values parsing
                 int sep = subDirs[i].LastIndexOf( "_" );           // "_"-separator between horizontal and vertical index
                 // Remove(sep) and Remove(0, sep + 1) would throw on -1, so names without a

@@ -199,7 +199,7 @@ namespace DataSetLoading
             int    maxVp = -1;
             for ( var i = 0; i < subFiles.Length; i++ ) {
                 // Data folder. Substitution of parent folder name
-                subFiles[i] = subFiles[i].Replace( docFolder + "\\", "" );
+                subFiles[i] = subFiles[i].Replace( docFolder + Path.DirectorySeparatorChar, "" );
                 subFiles[i] = subFiles[i].Replace( ".vwr",  "" );
                 subFiles[i] = subFiles[i].Replace( ".VWR",  "" );
                 
@@ -467,7 +467,7 @@ namespace DataSetLoading
         /// </summary>
         private void ReadDataVolume()
         {
-            string dataPath = Path.GetDirectoryName( fileName ) + "\\";
+            string dataPath = Path.GetDirectoryName( fileName ) + Path.DirectorySeparatorChar;
             int volumeSize = pixelHorizLimit * pixelDepthLimit * pixelVertFromFile;
             dataSet = new UInt16[volumeSize];
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using ShaderCommonLibrary.Enumeration;
 using MonolithShaderLibrary;
 
 namespace DataSetLoading
