@@ -76,6 +76,18 @@ namespace DataSetLoading
             {
                 DataType = DataSetType.INTROVISOR_SCM;
             }
+            else if (deviceTypeInt == 1)
+            {
+                DataType = DataSetType.SIMPLE_VOLUME;
+            }
+            else if (deviceTypeInt == 21)
+            {
+                DataType = DataSetType.MONOLITH_TCF;
+            }
+            else if (deviceTypeInt == 23)
+            {
+                DataType = DataSetType.LAUS_LIE;
+            }
             else
             {
                 return false;

@@ -52,6 +52,15 @@ namespace DataSetLoading
                 case DataSetType.INTROVISOR_SCM:
                     file.Write(33);
                     break;
+                case DataSetType.SIMPLE_VOLUME:
+                    file.Write(1);
+                    break;
+                case DataSetType.MONOLITH_TCF:
+                    file.Write(21);
+                    break;
+                case DataSetType.LAUS_LIE:
+                    file.Write(23);
+                    break;
             }
             
             file.BaseStream.Seek(16, SeekOrigin.Begin);

@@ -52,7 +52,10 @@ namespace DataSetLoading
 
             CheckSizes();
 
-            ReadDataVolume();
+            if (!ReadDataVolume())
+            {
+                return LoadingErrorEnum.FileNotFound;
+            }
 
             return LoadingErrorEnum.OK;
         }
@@ -63,8 +66,8 @@ namespace DataSetLoading
         /// <returns>Возвращает признак успешного выполнения метода</returns>
         private Boolean ReadHeader()
         {
-            // A missing file is the only failure reported; any header problem surfaces from
-            // ReadHeader itself.
+            // A missing file fails here, a short one in ReadDataVolume; any other header problem
+            // surfaces from ReadHeader itself.
             if (!System.IO.File.Exists(fileName)) return false;
 
             //читаем хидер;
@@ -211,11 +214,13 @@ namespace DataSetLoading
         /// <summary>
         /// Метод сжимает данные изображения
         /// </summary>
-        protected void ReadDataVolume()
+        /// <returns>False where the file holds fewer voxels than its header tells</returns>
+        protected bool ReadDataVolume()
         {
             // сжатие данных
             ushort[] aData;
             VlmReaderWriter.ReadData(fileName, out aData);
+            if (aData == null) return false;
 
             dataSet = new ushort[dimXlimit * dimYlimit * dimZlimit];
             cubesSet = new ushort[cubesDimXLimit * cubesDimYLimit * cubesDimZLimit];
@@ -299,6 +304,7 @@ namespace DataSetLoading
                 }
             }
             RaiseEvent(100, "");
+            return true;
         }
     }
 }
