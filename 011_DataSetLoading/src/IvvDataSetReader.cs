@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using DataSetStructures;
-using VolumeLoading;
 
 namespace DataSetLoading
 {
@@ -77,6 +75,18 @@ namespace DataSetLoading
             else if (deviceTypeInt == 33)
             {
                 DataType = DataSetType.INTROVISOR_SCM;
+            }
+            else if (deviceTypeInt == 1)
+            {
+                DataType = DataSetType.SIMPLE_VOLUME;
+            }
+            else if (deviceTypeInt == 21)
+            {
+                DataType = DataSetType.MONOLITH_TCF;
+            }
+            else if (deviceTypeInt == 23)
+            {
+                DataType = DataSetType.LAUS_LIE;
             }
             else
             {
