@@ -38,6 +38,22 @@ namespace VolumeRenderEngine
             // most 0.0002 mm, so the X extent is a placeholder thickness rather than a real depth.
             get { return dimensionGLX == 2 && sizeGLX <= 0.0002; }
         }
+
+        /// <summary>
+        /// The single-slice rule of IsOneSlice, along GL X (a B-scan).
+        /// </summary>
+        public bool IsOneSliceX
+        {
+            get { return IsOneSlice; }
+        }
+
+        /// <summary>
+        /// The same rule along GL Z: two slices at most 0.0002 mm apart (a D-scan).
+        /// </summary>
+        public bool IsOneSliceZ
+        {
+            get { return dimensionGLZ == 2 && sizeGLZ <= 0.0002; }
+        }
         /// <summary>
         /// Origins and sizes are in mm and given in GL axes; dimensions are slice counts per GL
         /// axis. The B/C/D and X/Y/Z properties below remap these axes rather than returning the
@@ -429,6 +445,14 @@ namespace VolumeRenderEngine
             get;
             protected set;
         }
+        /// <summary>
+        /// The scan item the reader opens in a file that holds several (SCM).
+        /// </summary>
+        public string ScanItem
+        {
+            get;
+            protected set;
+        }
         public bool IsFull
         {
             get;
@@ -443,10 +467,11 @@ namespace VolumeRenderEngine
         /// Only stores the request values. The language string and zero position are passed on as
         /// given, with no checks.
         /// </summary>
-        public LoadStartMessage(string fileName, bool isFull, ZeroPositionEnum zeroPosition, string language)
+        public LoadStartMessage(string fileName, string scanItem, bool isFull, ZeroPositionEnum zeroPosition, string language)
             : base(MessageType.LoadStart)
         {
             this.FileName = fileName;
+            this.ScanItem = scanItem;
             this.IsFull = isFull;
             this.ZeroPosition = zeroPosition;
             Language = language;

@@ -32,6 +32,7 @@ namespace VolumeRenderEngine
         LoadFinished,
         Save,
         CloseFile,
-        Abort
+        Abort,
+        TGC
     }
 }

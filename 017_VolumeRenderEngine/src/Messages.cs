@@ -3,11 +3,6 @@ using System.Drawing;
 namespace VolumeRenderEngine
 {
     /// <summary>
-    /// Receives two rendered bitmaps, a time value and the message type that triggered the render.
-    /// </summary>
-    public delegate void RenderHandler(Bitmap bmp1, Bitmap bmp2, long time, MessageType type);
-
-    /// <summary>
     /// Reports a new window size; the value is fixed at construction.
     /// </summary>
     public class WindowSizeMessage : Message

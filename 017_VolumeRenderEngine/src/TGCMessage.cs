@@ -1,6 +1,3 @@
-using VolumeRenderEngine.Interface;
-using Rendering.Interface.RayCharacterisation;
-
 namespace VolumeRenderEngine
 {
 	/// <summary>

@@ -20,7 +20,7 @@ namespace VolumeRenderEngine
         protected MessageQueue messageQueue = new MessageQueue();
         protected bool isRunning = true;
         private AutoResetEvent _waitHandle = new AutoResetEvent(false);
-        protected LoadingErrorEnum loadError = LoadingErrorEnum.NotInializedYet;
+        protected LoadingErrorEnum loadError = LoadingErrorEnum.Unknown;
 
         public event RenderHandler NewVScan;
         public event RenderHandler NewXScan;
@@ -32,6 +32,11 @@ namespace VolumeRenderEngine
         public event Action SaveFinished;
 
         protected string currentLanguage = "en-GB";
+
+        /// <summary>
+        /// Set by the program when it starts the engine; nothing in the engine reads it yet.
+        /// </summary>
+        public bool DoNotUseZeroValues { get; set; }
 
         public VolumeEngine()
         {
@@ -164,6 +169,11 @@ namespace VolumeRenderEngine
                     GainMessage m = (GainMessage)messageQueue.GetLastMessageOfType(MessageType.Gain);
                     context.SetGain(m.NewGain, m.TimeStamp);
                 }
+                if (messageQueue.ContainsMessageType(MessageType.TGC))
+                {
+                    TGCMessage m = (TGCMessage)messageQueue.GetLastMessageOfType(MessageType.TGC);
+                    context.SetTGC(m.NewTGC, m.TimeStamp);
+                }
 
                 if (messageQueue.ContainsMessageType(MessageType.AxesText))
                 {
@@ -268,11 +278,11 @@ namespace VolumeRenderEngine
                     // Load sets the thread cultures from this value, so it has to be assigned
                     // before Load is called.
                     currentLanguage = m.Language;
-                    Load(m.FileName, m.IsFull, m.ZeroPosition);
+                    Load(m.FileName, m.ScanItem, m.IsFull, m.ZeroPosition);
                 }
 
                 // This message is pushed by LoadWorker_RunWorkerCompleted only after Read returned
-                // NoError, and it carries the reader whose data is passed on here.
+                // OK, and it carries the reader whose data is passed on here.
                 if (messageQueue.ContainsMessageType(MessageType.LoadFinished))
                 {
                     LoadFinishedMessage m = (LoadFinishedMessage)messageQueue.GetLastMessageOfType(MessageType.LoadFinished);
@@ -342,7 +352,7 @@ namespace VolumeRenderEngine
             messageQueue.ClearQueue();
         }
 
-        private void Load(string fileName, bool isFull, ZeroPositionEnum zeroPosition)
+        private void Load(string fileName, string scanItem, bool isFull, ZeroPositionEnum zeroPosition)
         {
             // Both cultures come from the language passed with LoadStart, so numbers and text
             // produced while the reader is created follow that language.
@@ -355,8 +365,14 @@ namespace VolumeRenderEngine
             reader = Loader.CreateReader(
                 _maxTextureAllSize,
                 _maxTextureDimSize,
-                fileName, isFull,
+                fileName, scanItem, isFull,
                 zeroPosition == ZeroPositionEnum.Edge, zeroPosition == ZeroPositionEnum.Center);
+            // No reader serves the file's extension: reported as a file of the wrong format.
+            if (reader == null)
+            {
+                if (LoadError != null) LoadError(true);
+                return;
+            }
             // Progress is forwarded through Reader_LoadStateEvent to LoadProgress. It may be
             // raised on the worker thread, so LoadProgress handlers cannot assume the UI thread.
             reader.LoadStateEvent += new Action<int, string>(Reader_LoadStateEvent);
@@ -376,7 +392,8 @@ namespace VolumeRenderEngine
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(currentLanguage);
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(currentLanguage);
             // The result is kept in a field for RunWorkerCompleted. An exception thrown by Read
-            // leaves the previous value in place.
+            // leaves Unknown in place.
+            loadError = LoadingErrorEnum.Unknown;
             loadError = (e.Argument as DataSetReader).Read();
         }
 
@@ -390,14 +407,13 @@ namespace VolumeRenderEngine
             loadWorker.Dispose();
             // Drops a pending LoadProgress message, if any, now that the load is over.
             messageQueue.GetLastMessageOfType(MessageType.LoadProgress);
-            // Any result other than NoError is reported as an error. The flag passed on is false
-            // only for CantLoadFile, and true for every other failure.
-            if (loadError != LoadingErrorEnum.NoError)
+            // Any result other than OK is reported as an error. The flag passed on is false
+            // only for NoReport, and true for every other failure.
+            if (loadError != LoadingErrorEnum.OK)
             {
-                // e.Error is set only when Read threw. In that case loadError still holds its
-                // previous value.
+                // e.Error is set only when Read threw. In that case loadError is Unknown.
                 if (e.Error != null) System.Diagnostics.Trace.TraceError(e.Error.ToString());
-                bool file_worked = (loadError != LoadingErrorEnum.CantLoadFile);
+                bool file_worked = (loadError != LoadingErrorEnum.NoReport);
                 if (LoadError != null) LoadError(file_worked);
             }
             else

@@ -80,6 +80,10 @@ namespace VolumeRenderEngine
         protected float opacity = 0.0f;
         protected float opacityTexture = 0.0f;
         protected float gain = 0.0f;
+        /// <summary>
+        /// Time-gain compensation as the TGC control sends it; no window takes a depth gain yet.
+        /// </summary>
+        protected float tgc = 0.0f;
 
         /// <summary>
         /// Factor from the loader's bit depth to the 16-bit range. It is passed to both SetData and
@@ -318,13 +322,13 @@ namespace VolumeRenderEngine
             zGateStartPos = loader.OriginZ;
             zGateEndPos = loader.OriginZ + loader.SizeZ;
 
-            RenderingDataBaseLibrary.Objects.DirectionColorType dirCol = RenderingDataBaseLibrary.Objects.DirectionColorType.RGB;
+            RenderingDataBaseLibrary.Objects.DirectionColorType dirCol = RenderingDataBaseLibrary.Objects.DirectionColorType.RGB_COLOR;
             RenderingDataBaseLibrary.Objects.StartPositionType strPos;
             // IsLower picks which corner the volume window treats as its start position.
             if (loader.IsLower == true)
-                strPos = RenderingDataBaseLibrary.Objects.StartPositionType.LeftDown;
+                strPos = RenderingDataBaseLibrary.Objects.StartPositionType.LOWERLEFT;
             else
-                strPos = RenderingDataBaseLibrary.Objects.StartPositionType.RightUp;
+                strPos = RenderingDataBaseLibrary.Objects.StartPositionType.UPPERRIGHT;
 
             volumeWindow = new VolumeSceneWindow(dirCol, strPos);
             volumeWindow.SetWorldOtigin(loader.OriginX, loader.OriginY, loader.OriginZ);
@@ -733,6 +737,16 @@ namespace VolumeRenderEngine
             Render(time, MessageType.Gain);
         }
 
+        /// <summary>
+        /// Keeps the new time-gain compensation and renders the shown views again, answering the
+        /// request under MessageType.TGC.
+        /// </summary>
+        public void SetTGC(float TGC, long time)
+        {
+            tgc = TGC;
+            Render(time, MessageType.TGC);
+        }
+
         public void SetAxesText(string scanText, string indexText, string depthText, long time)
         {
             volumeWindow.SetAxesText(scanText, indexText, depthText);
@@ -900,13 +914,13 @@ namespace VolumeRenderEngine
                 // it keeps its previous value, which may still be SLICES.
                 switch (volumeWindow.RenderingMode)
                 {
-                    case DataRenderingMode.RAYCAST: renderMode = RenderMode.RAYCAST;
+                    case DataRenderingMode.MipRaycasting: renderMode = RenderMode.RAYCAST;
                         break;
 
-                    case DataRenderingMode.TEXTURE: renderMode = RenderMode.TEXTURE;
+                    case DataRenderingMode.TextureMapping: renderMode = RenderMode.TEXTURE;
                         break;
 
-                    case DataRenderingMode.SURFACE: renderMode = RenderMode.SURFACE;
+                    case DataRenderingMode.IsoSurface: renderMode = RenderMode.SURFACE;
                         break;
                     default:
                         break;
