@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Concurrent;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using RenderingDataBaseLibrary;
+using VlmFileFormat;
+using VolumeRenderEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 017's VolumeEngine driven as 015's ViewerController drives it: built on its own thread that
+    /// then runs the message loop, its events listened to, messages pushed, stopped by AbortMessage.
+    /// The data is a 12 x 10 x 8 VLM volume (file axes) of 10000 with 30000 in the octant at the
+    /// origin, so that each view (a largest-value projection) shows both values.
+    /// </summary>
+    public class VolumeEngineTests
+    {
+        private const int DimX = 12, DimY = 10, DimZ = 8;
+        private const ushort Low = 10000, High = 30000;
+
+        private class Frame
+        {
+            public string View; public Bitmap Image; public long Time; public MessageType Type;
+        }
+
+        /// <summary>The engine's thread and what its events raised, as the controller listens.</summary>
+        private class EngineRun
+        {
+            public VolumeEngine Engine;
+            public Exception Failure;
+            public readonly BlockingCollection<Frame> Frames = new BlockingCollection<Frame>();
+            public readonly BlockingCollection<DataSetInfo> Loaded = new BlockingCollection<DataSetInfo>();
+            public readonly BlockingCollection<bool> Errors = new BlockingCollection<bool>();
+            private readonly Thread thread;
+
+            public EngineRun()
+            {
+                VolumeSceneWindowTests.PlaceProgramFilesBesideHost();
+                var ready = new AutoResetEvent(false);
+                thread = new Thread(() =>
+                {
+                    try { Engine = new VolumeEngine { DoNotUseZeroValues = false }; }
+                    finally { ready.Set(); }
+                    try { Engine.MessageQueue(); }
+                    catch (Exception e) { Failure = e; }
+                }) { IsBackground = true };
+                thread.Start();
+                Assert.True(ready.WaitOne(30000) && Engine != null, "the engine is built on its thread");
+                Engine.NewVScan += (a, b, t, m) => Frames.Add(new Frame { View = "V", Image = a, Time = t, Type = m });
+                Engine.NewXScan += (a, b, t, m) => Frames.Add(new Frame { View = "X", Image = a, Time = t, Type = m });
+                Engine.NewYScan += (a, b, t, m) => Frames.Add(new Frame { View = "Y", Image = a, Time = t, Type = m });
+                Engine.NewZScan += (a, b, t, m) => Frames.Add(new Frame { View = "Z", Image = a, Time = t, Type = m });
+                Engine.LoadError += r => Errors.Add(r);
+                Engine.LoadFinished += i => Loaded.Add(i);
+            }
+
+            /// <summary>The controller's FormClosing: AbortMessage; true when the loop has ended.</summary>
+            public bool Stop()
+            {
+                Engine.PushMessage(new AbortMessage());
+                return thread.Join(30000);
+            }
+
+            /// <summary>FileLoading as the controller pushes it.</summary>
+            public void LoadStart(string path)
+            {
+                Engine.PushMessage(new LoadStartMessage(path, "", false, ZeroPositionEnum.Edge, "en-GB"));
+            }
+
+            public Frame Next(string view, Message answered)
+            {
+                Frame f;
+                while (Frames.TryTake(out f, 30000))
+                    if (f.View == view && f.Type == answered.MessageType && f.Time == answered.TimeStamp) return f;
+                throw new TimeoutException(view + " never answered " + answered.MessageType + (Failure != null ? ": " + Failure : ""));
+            }
+        }
+
+        private static string WriteVlm(bool truncated = false)
+        {
+            var data = new ushort[DimX * DimY * DimZ];
+            for (int z = 0; z < DimZ; z++)
+                for (int y = 0; y < DimY; y++)
+                    for (int x = 0; x < DimX; x++)
+                        data[(z * DimY + y) * DimX + x] = (x < DimX / 2 && y < DimY / 2 && z < DimZ / 2) ? High : Low;
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vlm");
+            VlmReaderWriter.Write(path, new VLMdescriptor(DimX, DimY, DimZ, 1f, 1f, 1f), data);
+            if (truncated)
+                File.WriteAllBytes(path, File.ReadAllBytes(path).Take(100).ToArray());
+            return path;
+        }
+
+        /// <summary>The engine's first colour map (Acs) at a 15-bit sample scaled to 16 bits.</summary>
+        private static Color MapColor(ushort sample)
+        {
+            var maps = new ColorMaps();
+            maps.SetAcsColorMap();
+            return new ColorSpectrum(512, maps.ColorMapPoints.ToDictionary(p => p.AmplitudeInPercent, p => p.CurrentColor)).GetColor(sample * 2 / 65535f);
+        }
+
+        private static int Count(Bitmap bitmap, Color color)
+        {
+            int n = 0;
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    Color c = bitmap.GetPixel(x, y);
+                    if (Math.Abs(c.R - color.R) <= 6 && Math.Abs(c.G - color.G) <= 6 && Math.Abs(c.B - color.B) <= 6) n++;
+                }
+            return n;
+        }
+
+        /// <summary>Loads the file and starts the volume view as the controller's StartRendering does.</summary>
+        private static Frame LoadAndStart(EngineRun run, string path)
+        {
+            run.LoadStart(path);
+            DataSetInfo info;
+            Assert.True(run.Loaded.TryTake(out info, 30000), "load finished" + (run.Failure != null ? ": " + run.Failure : ""));
+            Assert.False(info.IsOneSlice || info.IsNoVolume);
+            var start = new StartRenderingMessage(new Size(160, 160), 0.0f, 0.0f, 0.0f, 50.0f, "Y", "Z", "X");
+            run.Engine.PushMessage(start);
+            return run.Next("V", start);
+        }
+
+        [Fact]
+        public void VlmFileLoadsAndTheVolumeAndTheThreeScansShowItsValues()
+        {
+            string path = WriteVlm();
+            var run = new EngineRun();
+            try
+            {
+                Bitmap volume = LoadAndStart(run, path).Image;
+                Color low = MapColor(Low), high = MapColor(High);
+                Assert.True(Count(volume, high) > 1000 && Count(volume, low) > 1000, "the volume's largest values along the rays: " + Count(volume, low) + " / " + Count(volume, high));
+
+                // BCDZoom: all four views at once.
+                var sizes = new ActualScanSizeMessage(new Size(160, 160), new Size(120, 100), new Size(120, 100), new Size(120, 100));
+                run.Engine.PushMessage(sizes);
+                Assert.True(Count(run.Next("V", sizes).Image, high) > 1000);
+                foreach (string view in new[] { "X", "Y", "Z" })
+                {
+                    Bitmap scan = run.Next(view, sizes).Image;
+                    int lows = Count(scan, low), highs = Count(scan, high);
+                    Assert.True(lows > 1000 && highs > 1000, view + " scan shows both values: " + lows + " / " + highs);
+                }
+                Assert.True(run.Stop(), "the engine thread ends");
+                Assert.Null(run.Failure);
+            }
+            finally
+            {
+                run.Stop();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void UnknownExtensionAndBrokenFileGiveALoadErrorAndTheEngineGoesOn()
+        {
+            string unknown = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xyz");
+            File.WriteAllText(unknown, "no data");
+            string good = WriteVlm(), broken = WriteVlm(true);
+            var run = new EngineRun();
+            try
+            {
+                bool report;
+                run.LoadStart(unknown);
+                Assert.True(run.Errors.TryTake(out report, 30000) && report, "an unknown extension is a reported load error");
+
+                // A broken file after a good one: the good load's result must not pass for it.
+                LoadAndStart(run, good);
+                run.LoadStart(broken);
+                Assert.True(run.Errors.TryTake(out report, 30000) && report, "a broken file is a reported load error");
+                DataSetInfo info;
+                Assert.False(run.Loaded.TryTake(out info, 500), "no load finished for the broken file");
+
+                Assert.True(run.Stop(), "the engine thread ends");
+                Assert.Null(run.Failure);
+            }
+            finally
+            {
+                run.Stop();
+                File.Delete(unknown);
+                File.Delete(good);
+                File.Delete(broken);
+            }
+        }
+
+        [Fact]
+        public void TgcRequestIsAnsweredWithTheRenderedView()
+        {
+            string path = WriteVlm();
+            var run = new EngineRun();
+            try
+            {
+                LoadAndStart(run, path);
+                // TGCChanged: the control's value over 1000; the view answers under its type and time.
+                var tgc = new TGCMessage(15 / 1000f);
+                run.Engine.PushMessage(tgc);
+                Assert.True(Count(run.Next("V", tgc).Image, MapColor(High)) > 1000);
+                Assert.True(run.Stop(), "the engine thread ends");
+                Assert.Null(run.Failure);
+            }
+            finally
+            {
+                run.Stop();
+                File.Delete(path);
+            }
+        }
+    }
+}
