@@ -80,13 +80,20 @@ namespace Tests
             }
         }
 
+        /// <summary>The samples, x fastest, of a volume of the given sizes.</summary>
+        private static ushort[] Octant(int dimX, int dimY, int dimZ)
+        {
+            var data = new ushort[dimX * dimY * dimZ];
+            for (int z = 0; z < dimZ; z++)
+                for (int y = 0; y < dimY; y++)
+                    for (int x = 0; x < dimX; x++)
+                        data[(z * dimY + y) * dimX + x] = (x < dimX / 2 && y < dimY / 2 && z < dimZ / 2) ? High : Low;
+            return data;
+        }
+
         private static string WriteVlm(bool truncated = false)
         {
-            var data = new ushort[DimX * DimY * DimZ];
-            for (int z = 0; z < DimZ; z++)
-                for (int y = 0; y < DimY; y++)
-                    for (int x = 0; x < DimX; x++)
-                        data[(z * DimY + y) * DimX + x] = (x < DimX / 2 && y < DimY / 2 && z < DimZ / 2) ? High : Low;
+            var data = Octant(DimX, DimY, DimZ);
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vlm");
             VlmReaderWriter.Write(path, new VLMdescriptor(DimX, DimY, DimZ, 1f, 1f, 1f), data);
             if (truncated)
@@ -149,6 +156,30 @@ namespace Tests
                 }
                 Assert.True(run.Stop(), "the engine thread ends");
                 Assert.Null(run.Failure);
+            }
+            finally
+            {
+                run.Stop();
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void IvvFileWhoseReaderGivesNoBitCountShowsItsValuesApart()
+        {
+            // An .ivv as the engine's Save writes it; its reader leaves the bit count to the data.
+            var data = Octant(DimZ, DimY, DimX);
+            var bytes = new byte[data.Length * 2];
+            Buffer.BlockCopy(data, 0, bytes, 0, bytes.Length);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ivv");
+            new DataSetLoading.IvvDataSetWriter { FileName = path, Type = DataSetLoading.DataSetType.JALBETOR_LBV, DimX = DimZ, DimY = DimY, DimZ = DimX, SizeX = 7, SizeY = 9, SizeZ = 11, Data = bytes }.Write();
+            var run = new EngineRun();
+            try
+            {
+                Bitmap volume = LoadAndStart(run, path).Image;
+                int lows = Count(volume, MapColor(Low)), highs = Count(volume, MapColor(High));
+                Assert.True(lows > 1000 && highs > 1000, "15-bit samples scaled as such: " + lows + " / " + highs);
+                Assert.True(run.Stop(), "the engine thread ends");
             }
             finally
             {
