@@ -91,13 +91,11 @@ namespace Tests
             return data;
         }
 
-        private static string WriteVlm(bool truncated = false)
+        private static string WriteVlm()
         {
             var data = Octant(DimX, DimY, DimZ);
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vlm");
             VlmReaderWriter.Write(path, new VLMdescriptor(DimX, DimY, DimZ, 1f, 1f, 1f), data);
-            if (truncated)
-                File.WriteAllBytes(path, File.ReadAllBytes(path).Take(100).ToArray());
             return path;
         }
 
@@ -193,7 +191,9 @@ namespace Tests
         {
             string unknown = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xyz");
             File.WriteAllText(unknown, "no data");
-            string good = WriteVlm(), broken = WriteVlm(true);
+            // Two bytes where the reader reads its header's first number: the reader throws.
+            string good = WriteVlm(), broken = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".ivv");
+            File.WriteAllBytes(broken, new byte[2]);
             var run = new EngineRun();
             try
             {
