@@ -24,7 +24,7 @@ namespace ViewerControls
         Olympus = 0,
         Inder = 1,
         Grey = 2,
-        Ralnono = 3,
+        Acs = 3,
         User = 4
     }
 
