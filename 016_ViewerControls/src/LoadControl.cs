@@ -13,7 +13,7 @@ namespace ViewerControls
         {
             this.InitializeComponent();
 
-            this.progressBar.Text = Messages.GuiResource.Initializing + "...";
+            this.progressBar.Text = Dictionary.Languages.Messages.GuiResource.Initializing + "...";
         }
 
 

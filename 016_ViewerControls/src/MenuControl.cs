@@ -419,7 +419,7 @@ namespace ViewerControls
         /// <summary>
         /// For the listed formats the scan is named after its folder, so "D:\Scans\Bridge\data.lbv"
         /// shows "Bridge". Other files keep their name and extension, so "D:\Scans\a.vlm" shows
-        /// "a.vlm". With no backslash, LastIndexOf gives -1 and the whole string is returned. This
+        /// "a.vlm". With no separator, LastIndexOf gives -1 and the whole string is returned. This
         /// extension list must match the one used for fileTitelWithExtension in LoadFile.
         /// </summary>
         private string GetNiceFileName(string fullFileName)
@@ -446,7 +446,7 @@ namespace ViewerControls
                 fileNameOnly = fullFileName;
 
 
-            var index = fileNameOnly.LastIndexOf("\\") + 1;
+            var index = fileNameOnly.LastIndexOf(Path.DirectorySeparatorChar) + 1;
 
             return fileNameOnly.Substring(index);
         }
@@ -540,6 +540,15 @@ namespace ViewerControls
         public event Action ApplicationClosing;
 
         #endregion
+
+        /// <summary>
+        /// The Russian release shows no About entries, neither in the menu nor as a quick icon.
+        /// </summary>
+        public void SetRussianRelease()
+        {
+            this.QuickAboutPictureBox.Visible = false;
+            this.menuContainer.AboutButton.Visible = false;
+        }
 
         #region UpdateGuiLanguage
 
@@ -787,7 +796,7 @@ namespace ViewerControls
                         var errorWindow
                             = new
                                 ErrorForm(
-                                    Messages.
+                                    Dictionary.Languages.Messages.
                                         GuiResource
                                         .
                                         FileTypeNotSupported);

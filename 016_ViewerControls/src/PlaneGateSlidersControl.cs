@@ -446,6 +446,18 @@ namespace ViewerControls
         }
 
         /// <summary>
+        /// Turns off both buttons and the D slider and leaves only B and C usable.
+        /// </summary>
+        public void EnableOnlyBC()
+        {
+            PlaneButton.Enabled = false;
+            GateButton.Enabled = false;
+            BSlider.Enabled = true;
+            CSlider.Enabled = true;
+            DSlider.Enabled = false;
+        }
+
+        /// <summary>
         /// Only a right click opens the menu, placed at the click point in slider coordinates.
         /// </summary>
         private void BSlider_ContextMenuClick(object sender, MouseEventArgs e)

@@ -22,7 +22,7 @@ namespace ViewerControls
 
         ToolTip toolTip = new ToolTip();
 
-        public SettingsControl(bool bHideZeroPosition)
+        public SettingsControl(bool bHideZeroPosition, bool bDisableLanguage)
         {
             InitializeComponent();
             toolTip.SetToolTip(Button, "Settings");
@@ -35,6 +35,11 @@ namespace ViewerControls
             if (bHideZeroPosition)
             {
                 settingsContainer.HideZeroPosition();
+            }
+
+            if (bDisableLanguage)
+            {
+                settingsContainer.DisableLanguage();
             }
 
             settingsContainer.LanguageChangingEvent += SettingsContainer_LanguageChangingEvent;

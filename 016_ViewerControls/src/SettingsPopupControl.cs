@@ -219,6 +219,14 @@ namespace ViewerControls
 			this.Height = 176;
 		}
 
+		/// <summary>
+		/// Leaves the language as it is set: the language radios no longer respond.
+		/// </summary>
+		public void DisableLanguage()
+		{
+			LanguagePanel.Enabled = false;
+		}
+
 		public int DefectSizeThreshold
 		{
 			get
