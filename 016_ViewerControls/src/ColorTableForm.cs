@@ -320,7 +320,7 @@ namespace ViewerControls
                 if (form.DialogResult == System.Windows.Forms.DialogResult.OK)
                 {
                     string name = form.TextBoxText;
-                    CLThelper.WriteCLT(path + "\\" + name + ".clt", ColorLut.GetLutData());
+                    CLThelper.WriteCLT(Path.Combine(path, name + ".clt"), ColorLut.GetLutData());
                     ColorBlend cb = ColorTable;
                     int ind0 = ColorTableList.Items.IndexOf(separator1);
                     int count = ColorTableList.Items.Count;

@@ -19,7 +19,7 @@ namespace ViewerControls
         /// <summary>
         /// Gets Sub path to RALNONO Solutions Application/ IntroView
         /// </summary>
-        private static String ApplicationSubPath { get { return @"RALNONO-Solutions\IntroView"; } }
+        private static String ApplicationSubPath { get { return Path.Combine("RALNONO-Solutions", "IntroView"); } }
 
         /// <summary>
         /// Gets Path to RegValue directory.
@@ -34,12 +34,12 @@ namespace ViewerControls
         /// <summary>
         /// Gets the registry file path for the Concrete mode.
         /// </summary>
-        public static String RegistryFileConcrete { get { return RegValuesPath + "\\concrete.xml"; } }
+        public static String RegistryFileConcrete { get { return Path.Combine(RegValuesPath, "concrete.xml"); } }
 
         /// <summary>
         /// Gets the registry file path for the Metal mode.
         /// </summary>
-        public static String RegistryFileMetal { get { return RegValuesPath + "\\metal.xml"; } }
+        public static String RegistryFileMetal { get { return Path.Combine(RegValuesPath, "metal.xml"); } }
         #endregion
         /// <summary>
         /// Checks if the RegValues directory is present within the systems Application Data Folder and creates it if not.
