@@ -239,6 +239,55 @@ namespace RenderingPresentation {
 		Brush brushCursor = new SolidBrush(Color.Black);
 		Brush brushLabel = new SolidBrush(Color.FromArgb(170, Color.White));
 
+		/// <summary>
+		/// Colour of the cursor lines
+		/// </summary>
+		public Color ColorCursorLine {
+			set { penCursor = new Pen(new SolidBrush(value), 2.0f); }
+		}
+		/// <summary>
+		/// Colour of the cursor values
+		/// </summary>
+		public Color ColorCursorLabel {
+			set { brushCursor = new SolidBrush(value); }
+		}
+		/// <summary>
+		/// Background of the labels; cursor values have none, so it shares the defect labels' background
+		/// </summary>
+		public Color ColorCursorLabelBackground {
+			set { brushLabel = new SolidBrush(value); }
+		}
+		/// <summary>
+		/// Colour of the defect points and of the curves
+		/// </summary>
+		public Color ColorDefectPoint {
+			set { brushPoint = new SolidBrush(value); }
+		}
+		/// <summary>
+		/// Colour of the defect label texts
+		/// </summary>
+		public Color ColorDefectLabel {
+			set { brushText = new SolidBrush(value); }
+		}
+		/// <summary>
+		/// Colour of the lines from a label to its defect, of distances and of size frames
+		/// </summary>
+		public Color ColorDefectConnectionLine {
+			set { penLine = new Pen(new SolidBrush(value), 2.0f); }
+		}
+		/// <summary>
+		/// Background of the defect labels
+		/// </summary>
+		public Color ColorDefectLabelBackground {
+			set { brushLabel = new SolidBrush(value); }
+		}
+		/// <summary>
+		/// Scale of the label font, 1 for 13.3 pixels
+		/// </summary>
+		public float FontScale {
+			set { fontCursor = new Font(fontCursor.FontFamily, 13.3f * value, FontStyle.Bold, GraphicsUnit.Pixel); }
+		}
+
 		Dictionary<int, DefectCenter> detectedCenterDefects = new Dictionary<int, DefectCenter>();
 		Dictionary<int, DistanceDescription> detectedDefectDistances = new Dictionary<int, DistanceDescription>();
 		Dictionary<int, SizeDescription> detectedDefectSizes = new Dictionary<int, SizeDescription>();

@@ -1161,6 +1161,102 @@ namespace RenderingPresentation
 			}
 		}
 
+		/// <summary>
+		/// Colour of the cursor lines.
+		/// </summary>
+		public Color ColorCursorLine
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLine = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the cursor values.
+		/// </summary>
+		public Color ColorCursorLabel
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLabel = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Background of the labels (shared with the defect labels).
+		/// </summary>
+		public Color ColorCursorLabelBackground
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLabelBackground = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the defect points and of the curves.
+		/// </summary>
+		public Color ColorDefectPoint
+		{
+			set
+			{
+				cursorsContainer.ColorDefectPoint = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the defect label texts.
+		/// </summary>
+		public Color ColorDefectLabel
+		{
+			set
+			{
+				cursorsContainer.ColorDefectLabel = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the label connectors, distances and size frames.
+		/// </summary>
+		public Color ColorDefectConnectionLine
+		{
+			set
+			{
+				cursorsContainer.ColorDefectConnectionLine = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Background of the defect labels.
+		/// </summary>
+		public Color ColorDefectLabelBackground
+		{
+			set
+			{
+				cursorsContainer.ColorDefectLabelBackground = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Scale of the label font; labels made from now on take it.
+		/// </summary>
+		public float FontScale
+		{
+			set
+			{
+				cursorsContainer.FontScale = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
 
 
 		private void DrawingArea_MouseDoubleClick(object sender, MouseEventArgs e)

@@ -28,7 +28,7 @@ namespace RenderingPresentation
 
         public void UpdateGuiLanguage()
         {
-            Titel.Text = Languages.Process.GuiResource.Volume;
+            Titel.Text = Dictionary.Languages.Process.GuiResource.Volume;
         }
 
         public void SetVolumeSize()
