@@ -437,18 +437,20 @@ namespace RenderingPresentation
 		{
 			Bitmap rb = new Bitmap(bmp);
 
-			// In rotationNumber 0 a vertical flip is written as Rotate180FlipX, which gives the
-			// same result as a Y flip.
+			// libgdiplus (Mono) leaves RotateNoneFlipX and Rotate180FlipX (a Y flip) undone, so
+			// those flips are made of two quarter turns with an X flip between them.
 			if (rotationNumber == 0)
 			{
 				if (isHFlipped && !isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.RotateNoneFlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (!isHFlipped && isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.Rotate180FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate270FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (isHFlipped && isVFlipped)
@@ -484,12 +486,14 @@ namespace RenderingPresentation
 			{
 				if (isHFlipped && !isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.Rotate180FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate270FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (!isHFlipped && isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.RotateNoneFlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (isHFlipped && isVFlipped)
