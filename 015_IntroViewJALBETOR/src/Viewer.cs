@@ -219,9 +219,9 @@ namespace IntroView_JALBETOR
             volumeWindow = new VolumeWindow(drawWatermark);
             volumeWindow.BorderStyle = BorderStyle.Fixed3D;
 
-            bscanWindow = new ScanWindow(ScanType.Bscan, "X", "Z", drawWatermark);
-            cscanWindow = new ScanWindow(ScanType.Cscan, "X", "Y", drawWatermark);
-            dscanWindow = new ScanWindow(ScanType.Dscan, "Y", "Z", drawWatermark);
+            bscanWindow = new ScanWindow(RenderingPresentation.ScanType.BScan, "X", "Z", drawWatermark);
+            cscanWindow = new ScanWindow(RenderingPresentation.ScanType.CScan, "X", "Y", drawWatermark);
+            dscanWindow = new ScanWindow(RenderingPresentation.ScanType.DScan, "Y", "Z", drawWatermark);
             bscanWindow.DefectSizeThreshold = ExpandedSettings.DefectSizeThreshold;
             cscanWindow.DefectSizeThreshold = ExpandedSettings.DefectSizeThreshold;
             dscanWindow.DefectSizeThreshold = ExpandedSettings.DefectSizeThreshold;
@@ -231,23 +231,23 @@ namespace IntroView_JALBETOR
         /// Styles not listed leave the cursor line color unchanged. The label background is white
         /// for every style.
         /// </summary>
-        public void SetCursorColors(ColorMapStyle mapType)
+        public void SetCursorColors(ViewerControls.ColorMapStyle mapType)
         {
             switch (mapType)
             {
-                case ColorMapStyle.BlackWhite:
+                case ViewerControls.ColorMapStyle.Inder:
                     ColorCursorLine = Color.Black;
                     break;
-                case ColorMapStyle.WhiteBlack:
+                case ViewerControls.ColorMapStyle.Grey:
                     ColorCursorLine = Color.Black;
                     break;
-                case ColorMapStyle.RedBlack:
+                case ViewerControls.ColorMapStyle.Acs:
                     ColorCursorLine = Color.Gray;
                     break;
-                case ColorMapStyle.RedGreen:
+                case ViewerControls.ColorMapStyle.Olympus:
                     ColorCursorLine = Color.Gray;
                     break;
-                case ColorMapStyle.Monochrome:
+                case ViewerControls.ColorMapStyle.User:
                     ColorCursorLine = Color.Black;
                     break;
             }
@@ -321,7 +321,7 @@ namespace IntroView_JALBETOR
             PlaneGateSliders.CPlanesVisible += new Action<bool>(PlaneGateSliders_CPlanesVisible);
             PlaneGateSliders.DPlanesVisible += new Action<bool>(PlaneGateSliders_DPlanesVisible);
 
-            ThresholdOpacity.ColorMapStyleChangedEvent += new Action<ColorMapStyle>(ThresholdOpacity_ColorMapStyleChangedEvent);
+            ThresholdOpacity.ColorMapStyleChangedEvent += new Action<ViewerControls.ColorMapStyle>(ThresholdOpacity_ColorMapStyleChangedEvent);
             ThresholdOpacity.ThresholdChangedEvent += new Action<int, bool>(ThresholdOpacity_ThresholdChangedEvent);
             ThresholdOpacity.OpacityChangedEvent += new Action<int, bool>(ThresholdOpacity_OpacityChangedEvent);
             ThresholdOpacity.DefectThresholdChangedEvent += new Action<int, bool>(ThresholdOpacity_DefectThresholdChangedEvent);
@@ -449,7 +449,7 @@ namespace IntroView_JALBETOR
             ExpandedMenu.DisableFileFunctions();
             Buttons.Reset();
             ThresholdOpacity.Reset();
-            ThresholdOpacity.SetColorMapStyleRalnono();
+            ThresholdOpacity.SetColorMapStyleAcs();
             Gain.Reset();
             Tgc.Reset();
             EnableGuiControls(false);
@@ -492,7 +492,7 @@ namespace IntroView_JALBETOR
             PlaneGateSliders.Reset();
             Buttons.Reset();
             ThresholdOpacity.Reset();
-            ThresholdOpacity.SetColorMapStyleRalnono();
+            ThresholdOpacity.SetColorMapStyleAcs();
             Gain.Reset();
             Tgc.Reset();
             ViewArea.Controls.Clear();
@@ -684,14 +684,14 @@ namespace IntroView_JALBETOR
             {
                 switch (ExpandedSettings.ZeroPositionState)
                 {
-                    case ViewerControls.ZeroPosition.ZeroZero:
-                        return global::VolumeRenderEngine.ZeroPositionEnum.Zero;
+                    case ViewerControls.ZeroPosition.Object:
+                        return global::VolumeRenderEngine.ZeroPositionEnum.Edge;
                     case ViewerControls.ZeroPosition.Center:
                         return global::VolumeRenderEngine.ZeroPositionEnum.Center;
-                    case ViewerControls.ZeroPosition.NoZero:
-                        return global::VolumeRenderEngine.ZeroPositionEnum.Outside;
+                    case ViewerControls.ZeroPosition.Sensor:
+                        return global::VolumeRenderEngine.ZeroPositionEnum.Sensor;
                     default:
-                        return global::VolumeRenderEngine.ZeroPositionEnum.Zero;
+                        return global::VolumeRenderEngine.ZeroPositionEnum.Edge;
                 }
             }
         }
@@ -880,7 +880,7 @@ namespace IntroView_JALBETOR
                 case ZoomTypeEnum.FitToScreen:
                     bscanWindow.SetProjectionWhole();
                     break;
-                case ZoomTypeEnum.KeepProportion:
+                case ZoomTypeEnum.Proportional:
                     bscanWindow.SetProjectionScale(bscanWindow.ComputeProjectionScale());
                     break;
             }
@@ -899,7 +899,7 @@ namespace IntroView_JALBETOR
                 case ZoomTypeEnum.FitToScreen:
                     cscanWindow.SetProjectionWhole();
                     break;
-                case ZoomTypeEnum.KeepProportion:
+                case ZoomTypeEnum.Proportional:
                     cscanWindow.SetProjectionScale(cscanWindow.ComputeProjectionScale());
                     break;
             }
@@ -918,7 +918,7 @@ namespace IntroView_JALBETOR
                 case ZoomTypeEnum.FitToScreen:
                     dscanWindow.SetProjectionWhole();
                     break;
-                case ZoomTypeEnum.KeepProportion:
+                case ZoomTypeEnum.Proportional:
                     dscanWindow.SetProjectionScale(dscanWindow.ComputeProjectionScale());
                     break;
             }
@@ -946,7 +946,7 @@ namespace IntroView_JALBETOR
                     cscanWindow.SetProjectionWhole();
                     dscanWindow.SetProjectionWhole();
                     break;
-                case ZoomTypeEnum.KeepProportion:
+                case ZoomTypeEnum.Proportional:
                     // All three slices get the largest of their own scales, so they are drawn at
                     // one common scale. For example, 0.8, 1.2 and 1.0 give 1.2 for all three.
                     double scale = bscanWindow.ComputeProjectionScale();
@@ -1049,7 +1049,7 @@ namespace IntroView_JALBETOR
 
         private void Buttons_ProportionEnabling()
         {
-            SetZoomType(ZoomTypeEnum.KeepProportion);
+            SetZoomType(ZoomTypeEnum.Proportional);
             ClearCursors(true);
             DataSetInfo.ResetInfo();
             switch (actualScan)
@@ -1775,7 +1775,7 @@ namespace IntroView_JALBETOR
 
         /***************************************************************************/
 
-        private void ThresholdOpacity_ColorMapStyleChangedEvent(ColorMapStyle newColorMapStyle)
+        private void ThresholdOpacity_ColorMapStyleChangedEvent(ViewerControls.ColorMapStyle newColorMapStyle)
         {
             formController.ColorMapStyleChanged(newColorMapStyle, ThresholdOpacity.ColorMap);            
         }
@@ -2229,7 +2229,7 @@ namespace IntroView_JALBETOR
                         case ZoomTypeEnum.FitToScreen:
                             bscanWindow.SetProjectionWhole();
                             break;
-                        case ZoomTypeEnum.KeepProportion:
+                        case ZoomTypeEnum.Proportional:
                             bscanWindow.SetProjectionScale(bscanWindow.ComputeProjectionScale());
                             break;
                     }
@@ -2248,7 +2248,7 @@ namespace IntroView_JALBETOR
                         case ZoomTypeEnum.FitToScreen:
                             cscanWindow.SetProjectionWhole();
                             break;
-                        case ZoomTypeEnum.KeepProportion:
+                        case ZoomTypeEnum.Proportional:
                             cscanWindow.SetProjectionScale(cscanWindow.ComputeProjectionScale());
                             break;
                     }
@@ -2267,7 +2267,7 @@ namespace IntroView_JALBETOR
                         case ZoomTypeEnum.FitToScreen:
                             dscanWindow.SetProjectionWhole();
                             break;
-                        case ZoomTypeEnum.KeepProportion:
+                        case ZoomTypeEnum.Proportional:
                             dscanWindow.SetProjectionScale(dscanWindow.ComputeProjectionScale());
                             break;
                     }
@@ -2284,7 +2284,7 @@ namespace IntroView_JALBETOR
                             cscanWindow.SetProjectionWhole();
                             dscanWindow.SetProjectionWhole();
                             break;
-                        case ZoomTypeEnum.KeepProportion:
+                        case ZoomTypeEnum.Proportional:
                             double scale = bscanWindow.ComputeProjectionScale();
                             scale = Math.Max(scale, cscanWindow.ComputeProjectionScale());
                             scale = Math.Max(scale, dscanWindow.ComputeProjectionScale());

@@ -70,11 +70,11 @@ namespace IntroView_JALBETOR
             }
             else
             {
-                if (type == SoftwareTypeEnum.InspectorX)
+                if (type == SoftwareTypeEnum.Concrete)
                 {
                     currentLanguage = SettingsReader.ReadLanguageConcrete();
                 }
-                if (type == SoftwareTypeEnum.InspectorXmetalExpert)
+                if (type == SoftwareTypeEnum.Metal)
                 {
                     currentLanguage = SettingsReader.ReadLanguageMetal();
                 }
@@ -142,7 +142,7 @@ namespace IntroView_JALBETOR
             availableDataTypes.VLM = true;
 
             ApplicationTypeEnum appType = ApplicationTypeEnum.Concrete;
-            if (type == SoftwareTypeEnum.InspectorX)
+            if (type == SoftwareTypeEnum.Concrete)
             {
                 availableDataTypes.LBV = true;
                 availableDataTypes.MLC = true;
@@ -153,7 +153,7 @@ namespace IntroView_JALBETOR
                 appType = ApplicationTypeEnum.Concrete;
                 screenshotDialog.SetConcrete();
             }
-            if (type == SoftwareTypeEnum.InspectorXmetalExpert)
+            if (type == SoftwareTypeEnum.Metal)
             {
                 availableDataTypes.SGR = true;
                 availableDataTypes.SCM = true;
@@ -164,7 +164,7 @@ namespace IntroView_JALBETOR
 
             guiForm = new Viewer(this, appType, availableDataTypes, currentLanguage);
             guiForm.InitWindows(ToDrawWatermark);
-            guiForm.SetCursorColors(ViewerControls.ColorMapStyle.VG);
+            guiForm.SetCursorColors(ViewerControls.ColorMapStyle.Acs);
             guiForm.FontScale = 1.5f;
 		    guiForm.FormClosing += GuiForm_FormClosing;
 
@@ -347,7 +347,7 @@ namespace IntroView_JALBETOR
 
         public void RaycastEnabling(bool isPlane)
         {
-            RenderModeMessage msg = new RenderModeMessage(RenderModeEnum.Raycasting);
+            RenderModeMessage msg = new RenderModeMessage(RenderModeEnum.RayCast);
             if (isPlane)
             {
                 guiForm.RequestPossibleScansWoVolume(msg.MessageType, msg.TimeStamp);
@@ -375,7 +375,7 @@ namespace IntroView_JALBETOR
 
         public void SurfaceEnabling(bool isPlane)
         {
-            RenderModeMessage msg = new RenderModeMessage(RenderModeEnum.SurfaceRender);
+            RenderModeMessage msg = new RenderModeMessage(RenderModeEnum.Surface);
             if (isPlane)
             {
                 guiForm.RequestPossibleScansWoVolume(msg.MessageType, msg.TimeStamp);
@@ -411,21 +411,21 @@ namespace IntroView_JALBETOR
 
         public void BScanZoom()
         {
-            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.B_scan, guiForm.BScanDrawingAreaSize);
+            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.XScan, guiForm.BScanDrawingAreaSize);
             guiForm.AddBScanRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void CScanZoom()
         {
-            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.C_scan, guiForm.CScanDrawingAreaSize);
+            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.YScan, guiForm.CScanDrawingAreaSize);
             guiForm.AddCScanRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void DScanZoom()
         {
-            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.D_scan, guiForm.DScanDrawingAreaSize);
+            ActualScanSizeMessage msg = new ActualScanSizeMessage(WindowEnum.ZScan, guiForm.DScanDrawingAreaSize);
             guiForm.AddDScanRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
@@ -460,7 +460,7 @@ namespace IntroView_JALBETOR
             // GateCut decides whether moving a gate range on one slider also refreshes the other
             // two slice views.
             GateCut = false;
-            GateModeMessage msg = new GateModeMessage(GateModeType.FullGated);
+            GateModeMessage msg = new GateModeMessage(GateModeType.Full);
             guiForm.RequestPossibleScansWoVolumeC(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
@@ -468,7 +468,7 @@ namespace IntroView_JALBETOR
         public void CutEnabling()
         {
             GateCut = true;
-            GateModeMessage msg = new GateModeMessage(GateModeType.SliceCuted);
+            GateModeMessage msg = new GateModeMessage(GateModeType.Cut);
             guiForm.RequestPossibleScansWoVolumeC(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
@@ -544,21 +544,21 @@ namespace IntroView_JALBETOR
 
         public void BPlanesVisible(bool visible)
         {
-            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.B, visible);
+            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.XPlanes, visible);
             guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void CPlanesVisible(bool visible)
         {
-            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.C, visible);
+            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.YPlanes, visible);
             guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void DPlanesVisible(bool visible)
         {
-            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.D, visible);
+            GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.ZPlanes, visible);
             guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
@@ -575,11 +575,11 @@ namespace IntroView_JALBETOR
             // range.
             if (newStartValue == newEndValue)
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.B,newStartValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.XPlanes,newStartValue);
             }
             else
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.B, newStartValue,newEndValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.XPlanes, newStartValue,newEndValue);
             }
             
             // While the slider is being updated no request is registered, but the move is still
@@ -610,11 +610,11 @@ namespace IntroView_JALBETOR
             PlaneMoveMessage msg;
             if (newStartValue == newEndValue)
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.C, newStartValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.YPlanes, newStartValue);
             }
             else
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.C, newStartValue, newEndValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.YPlanes, newStartValue, newEndValue);
             }
             
             if (!isUpdating)
@@ -641,11 +641,11 @@ namespace IntroView_JALBETOR
             PlaneMoveMessage msg;
             if (newStartValue == newEndValue)
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.D, newStartValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.ZPlanes, newStartValue);
             }
             else
             {
-                msg = new PlaneMoveMessage(GatedPlanesEnum.D, newStartValue, newEndValue);
+                msg = new PlaneMoveMessage(GatedPlanesEnum.ZPlanes, newStartValue, newEndValue);
             }
             
             if (!isUpdating)
@@ -668,20 +668,20 @@ namespace IntroView_JALBETOR
             ColorMapMessage msg;
             switch (colorMapStyle)
             {
-                case ViewerControls.ColorMapStyle.Gray:
-                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Gray);
+                case ViewerControls.ColorMapStyle.Grey:
+                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Grey);
                     break;
-                case ViewerControls.ColorMapStyle.Bone:
-                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Bone);
+                case ViewerControls.ColorMapStyle.Olympus:
+                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Olympus);
                     break;
-                case ViewerControls.ColorMapStyle.VG:
-                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.VG);
+                case ViewerControls.ColorMapStyle.Acs:
+                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Acs);
                     break;
-                case ViewerControls.ColorMapStyle.GV:
-                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.GV);
+                case ViewerControls.ColorMapStyle.Inder:
+                    msg = new ColorMapMessage(VolumeRenderEngine.ColorMapStyle.Inder);
                     break;
                 // Only the custom style uses the colorMap table; for the others it is ignored.
-                case ViewerControls.ColorMapStyle.Custom:
+                case ViewerControls.ColorMapStyle.User:
                     msg = new ColorMapMessage(colorMap);
                     break;
                 default:
