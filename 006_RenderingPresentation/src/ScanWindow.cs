@@ -437,18 +437,20 @@ namespace RenderingPresentation
 		{
 			Bitmap rb = new Bitmap(bmp);
 
-			// In rotationNumber 0 a vertical flip is written as Rotate180FlipX, which gives the
-			// same result as a Y flip.
+			// libgdiplus (Mono) leaves RotateNoneFlipX and Rotate180FlipX (a Y flip) undone, so
+			// those flips are made of two quarter turns with an X flip between them.
 			if (rotationNumber == 0)
 			{
 				if (isHFlipped && !isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.RotateNoneFlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (!isHFlipped && isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.Rotate180FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate270FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (isHFlipped && isVFlipped)
@@ -484,12 +486,14 @@ namespace RenderingPresentation
 			{
 				if (isHFlipped && !isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.Rotate180FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate270FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (!isHFlipped && isVFlipped)
 				{
-					rb.RotateFlip(RotateFlipType.RotateNoneFlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipX);
+					rb.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					return rb;
 				}
 				if (isHFlipped && isVFlipped)
@@ -1157,6 +1161,102 @@ namespace RenderingPresentation
 			set
 			{
 				cursorsContainer.DoublrCursorBottom = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the cursor lines.
+		/// </summary>
+		public Color ColorCursorLine
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLine = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the cursor values.
+		/// </summary>
+		public Color ColorCursorLabel
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLabel = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Background of the labels (shared with the defect labels).
+		/// </summary>
+		public Color ColorCursorLabelBackground
+		{
+			set
+			{
+				cursorsContainer.ColorCursorLabelBackground = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the defect points and of the curves.
+		/// </summary>
+		public Color ColorDefectPoint
+		{
+			set
+			{
+				cursorsContainer.ColorDefectPoint = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the defect label texts.
+		/// </summary>
+		public Color ColorDefectLabel
+		{
+			set
+			{
+				cursorsContainer.ColorDefectLabel = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Colour of the label connectors, distances and size frames.
+		/// </summary>
+		public Color ColorDefectConnectionLine
+		{
+			set
+			{
+				cursorsContainer.ColorDefectConnectionLine = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Background of the defect labels.
+		/// </summary>
+		public Color ColorDefectLabelBackground
+		{
+			set
+			{
+				cursorsContainer.ColorDefectLabelBackground = value;
+				DrawingArea.Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Scale of the label font; labels made from now on take it.
+		/// </summary>
+		public float FontScale
+		{
+			set
+			{
+				cursorsContainer.FontScale = value;
 				DrawingArea.Invalidate();
 			}
 		}
