@@ -100,14 +100,14 @@ namespace Tests
         }
 
         /// <summary>The engine's first colour map (Acs) at a 15-bit sample scaled to 16 bits.</summary>
-        private static Color MapColor(ushort sample)
+        internal static Color MapColor(ushort sample)
         {
             var maps = new ColorMaps();
             maps.SetAcsColorMap();
             return new ColorSpectrum(512, maps.ColorMapPoints.ToDictionary(p => p.AmplitudeInPercent, p => p.CurrentColor)).GetColor(sample * 2 / 65535f);
         }
 
-        private static int Count(Bitmap bitmap, Color color)
+        internal static int Count(Bitmap bitmap, Color color)
         {
             int n = 0;
             for (int y = 0; y < bitmap.Height; y++)
