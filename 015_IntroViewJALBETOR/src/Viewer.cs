@@ -1643,7 +1643,9 @@ namespace IntroView_JALBETOR
                 // top. A 953 by 677 area gives a 948 by 675 image copied from (5, 2). Single scans
                 // in keep-proportion zoom provide their own image instead.
                 Bitmap bmp = new Bitmap(ViewArea.Width, ViewArea.Height);
-                ViewArea.DrawToBitmap(bmp, ViewArea.ClientRectangle);
+                // Read from the screen: Mono's DrawToBitmap draws no child controls, and the views
+                // are children of the view area.
+                Graphics.FromImage(bmp).CopyFromScreen(ViewArea.PointToScreen(Point.Empty), Point.Empty, ViewArea.ClientSize);
                 Rectangle cropRect = new Rectangle(5, 2, ViewArea.Width - 5, ViewArea.Height - 2);
                 Bitmap newBmp = new Bitmap(cropRect.Width, cropRect.Height);
                 Graphics g = Graphics.FromImage(newBmp);
