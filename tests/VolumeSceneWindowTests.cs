@@ -34,6 +34,8 @@ namespace Tests
             }
         }
 
+        private static bool programFilesPlaced;
+
         /// <summary>
         /// The code reads its font and shaders from the program's folder (the executable's and the
         /// application base); under the test host that is the host's folder, so the files the build
@@ -41,6 +43,9 @@ namespace Tests
         /// </summary>
         internal static void PlaceProgramFilesBesideHost()
         {
+            // Once a run: a file rewritten while a window reads it would be read in part.
+            if (programFilesPlaced) return;
+            programFilesPlaced = true;
             string from = System.IO.Path.GetDirectoryName(typeof(VolumeSceneWindowTests).Assembly.Location);
             foreach (string host in new[] { AppDomain.CurrentDomain.BaseDirectory, System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) })
             {
