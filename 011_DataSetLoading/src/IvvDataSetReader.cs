@@ -320,6 +320,7 @@ namespace DataSetLoading
                     }
                 }
             }
+            RaiseEvent(100, "");
         }
         #endregion
     }
