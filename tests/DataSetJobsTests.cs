@@ -1,0 +1,396 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DataSetLoading;
+using IntroView_JALBETOR;
+using ViewerControls;
+using XMLLicensing;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Jobs 2-5 through the program: a data set of each type opened from the menu's recent-file
+    /// button, drawn, reloaded, saved as .ivv and opened again, closed; a bad file's load error.
+    /// </summary>
+    public class DataSetJobsTests : IDisposable
+    {
+        private const ushort High = 30000, Low = 10000;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+
+        public DataSetJobsTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Puts the file in the menu's first recent slot and clicks its button, as the user does.</summary>
+        private static void OpenRecent(RunningProgram program, string path)
+        {
+            MenuControl menu = program.Field<MenuControl>("ExpandedMenu");
+            ((string[])typeof(MenuControl).GetField("recentFiles", RunningProgram.Any).GetValue(menu))[0] = path;
+            Button button = ((List<Button>)typeof(MenuControl).GetField("RecentButtons", RunningProgram.Any).GetValue(menu))[0];
+            typeof(MenuControl).GetMethod("RecentButton_MouseClick", RunningProgram.Any).Invoke(menu, new object[] { button, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+        }
+
+        /// <summary>How many pixels of the volume view show each of the colour scale's colours of these samples (15-bit).</summary>
+        private static int[] CountOnVolume(RunningProgram program, params ushort[] samples)
+        {
+            Color[] colors = samples.Select(VolumeEngineTests.MapColor).ToArray();
+            var counts = new int[colors.Length];
+            using (Bitmap shot = RunningProgram.Grab(program.Field<Control>("volumeWindow")))
+            {
+                var data = shot.LockBits(new Rectangle(Point.Empty, shot.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                var pixels = new int[shot.Width * shot.Height];
+                System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+                shot.UnlockBits(data);
+                foreach (int pixel in pixels)
+                {
+                    Color c = Color.FromArgb(pixel);
+                    for (int i = 0; i < colors.Length; i++)
+                        if (Math.Abs(c.R - colors[i].R) <= 6 && Math.Abs(c.G - colors[i].G) <= 6 && Math.Abs(c.B - colors[i].B) <= 6) counts[i]++;
+                }
+            }
+            return counts;
+        }
+
+        /// <summary>The volume view shows both halves of the data set: the high and the low values (as 15-bit samples).</summary>
+        private static void AssertVolumeShows(RunningProgram program, ushort high, ushort low)
+        {
+            int[] counts = CountOnVolume(program, high, low);
+            Assert.True(counts[0] > 20, "the volume view shows the high values");
+            Assert.True(counts[1] > 20, "the volume view shows the low values");
+        }
+
+        /// <summary>An .ivv volume, 6 x 4 x 4 (GL X fastest), high in the first half along GL Z.</summary>
+        private string WriteIvv()
+        {
+            var bytes = new byte[6 * 4 * 4 * 2];
+            for (int i = 0; i < bytes.Length / 2; i++)
+                BitConverter.GetBytes(i / 24 < 2 ? High : Low).CopyTo(bytes, i * 2);
+            string path = Path.Combine(folder, "volume.ivv");
+            new IvvDataSetWriter { FileName = path, Type = DataSetType.JALBETOR_LBV, DimX = 6, DimY = 4, DimZ = 4, SizeX = 5, SizeY = 3, SizeZ = 3, Data = bytes }.Write();
+            return path;
+        }
+
+        /// <summary>An .m3d film of 21 frames of 6 x 4 floats beside its params.txt, high in the left columns.</summary>
+        private string WriteM3d()
+        {
+            File.WriteAllLines(Path.Combine(folder, "params.txt"), new[]
+            {
+                "frame height: 4", "frame width: 6", "frame top: 0", "frame bottom: 3", "frame left: 0", "frame right: 5",
+                "step x: 1", "step y: 1", "frame count: 21", "frame step: 0.5"
+            });
+            using (var data = new BinaryWriter(File.Create(Path.Combine(folder, "saft_data.bin"))))
+                for (int n = 0; n < 21 * 4 * 6; n++)
+                    data.Write(n % 6 < 3 ? High / 32767f : Low / 32767f);
+            string path = Path.Combine(folder, "scan.m3d");
+            File.WriteAllText(path, "");
+            return path;
+        }
+
+        /// <summary>An .mlc grid of three rows of 6 x 4 frames ("1-v.vwr") and its .par, high in the left columns.</summary>
+        private string WriteMlc()
+        {
+            string path = Path.Combine(folder, "scan.mlc");
+            File.WriteAllLines(path, new[] { "MLC", "Type:VOLUME" });
+            File.WriteAllLines(Path.Combine(folder, "scan.par"), new[] { "20:10", "21:2", "35:1", "36:1", "63:5", "64:3", "65:6", "66:4" });
+            for (int v = 1; v <= 3; v++)
+                using (var data = new BinaryWriter(File.Create(Path.Combine(folder, "1-" + v + ".vwr"))))
+                    for (int n = 0; n < 4 * 6; n++)
+                        data.Write((uint)(n % 6 < 3 ? High : Low));
+            return path;
+        }
+
+        /// <summary>An .lbv folder of 2 x 2 frames "H-V" of 3 x 4 samples; the first frames along the scan high.</summary>
+        private string WriteLbv()
+        {
+            for (int v = 1; v <= 2; v++)
+            {
+                for (int h = 1; h <= 2; h++)
+                {
+                    string name = Path.Combine(folder, h + "-" + v);
+                    using (var header = new BinaryWriter(File.Create(name + ".lbv")))
+                    {
+                        header.Write(new byte[80]);
+                        header.Seek(32, SeekOrigin.Begin);
+                        header.Write(3);
+                        header.Write(5);
+                        header.Seek(60, SeekOrigin.Begin);
+                        foreach (int value in new[] { 2, 3, 3, 4 })
+                            header.Write(value);
+                    }
+                    using (var data = new BinaryWriter(File.Create(name + ".bin")))
+                        for (int n = 0; n < 12; n++)
+                            data.Write((uint)(h == 1 ? High : Low));
+                }
+            }
+            return Path.Combine(folder, "1-1.lbv");
+        }
+
+        [Theory]
+        [InlineData("ivv")]
+        [InlineData("m3d")]
+        [InlineData("mlc")]
+        [InlineData("lbv")]
+        public void ARecentFileOfEachConcreteTypeOpensWithItsProgressAndIsDrawn(string type)
+        {
+            string path = type == "ivv" ? WriteIvv() : type == "m3d" ? WriteM3d() : type == "mlc" ? WriteMlc() : WriteLbv();
+
+            using (var program = RunningProgram.Start())
+            {
+                OpenRecent(program, path);
+                program.WaitDrawn();
+
+                AssertVolumeShows(program, High, Low);
+                var timer = (Timer)typeof(Viewer).GetField("loadTimer", RunningProgram.Any).GetValue(program.Viewer);
+                RunningProgram.Pump(() => !timer.Enabled, "the load progress reaches 100");
+                var load = program.Field<LoadControl>("load");
+                Assert.Equal("100%", ((Label)typeof(LoadControl).GetField("PercentLabel", RunningProgram.Any).GetValue(load)).Text);
+            }
+        }
+
+        /// <summary>
+        /// Answers the dialogs the load opens, on whatever thread each runs (the engine's, the
+        /// reader's, the form's), as the user does: the raw or SAFT choice for a .cfg, OK to the
+        /// velocity and the encoder factor, the second scan item of a scanmap; reads and closes the
+        /// load error. Lists the dialogs seen.
+        /// </summary>
+        private static Timer AnswerDialogs(bool saft, out List<string> seen)
+        {
+            var asked = seen = new List<string>();
+            var answered = new HashSet<Form>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!form.Visible || !answered.Add(form))
+                        continue;
+                    if (form is ScanItemsSelectionForm select)
+                    {
+                        asked.Add(form.GetType().Name);
+                        var box = (ComboBox)typeof(ScanItemsSelectionForm).GetField("ScanItemsComboBox", RunningProgram.Any).GetValue(select);
+                        box.SelectedIndex = 1;
+                        select.Close();
+                    }
+                    else if (form is ErrorForm error)
+                    {
+                        asked.Add("ErrorForm: " + ((Label)typeof(ErrorForm).GetField("ErrorMessageLabel", RunningProgram.Any).GetValue(error)).Text);
+                        error.Close();
+                    }
+                    else if (form is MonolithReadingForm || form is EnterVelocityForm || form is EnterEncoderFactorForm || form is MessageForm)
+                    {
+                        asked.Add(form.GetType().Name);
+                        form.BeginInvoke(new Action(() =>
+                        {
+                            if (saft && form is MonolithReadingForm)
+                                ((RadioButton)typeof(MonolithReadingForm).GetField("saftButton", RunningProgram.Any).GetValue(form)).Checked = true;
+                            form.DialogResult = DialogResult.OK;
+                        }));
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
+        /// A .cfg header (A1220: 16 samples at 1 MHz, 10 mm steps, 5900 m/s, a 0.1 MHz pulse) and
+        /// its 6 x 3 grid of "H_V.raw" A-scans, each an echo at sample 8, high in the first three columns.
+        /// </summary>
+        private string WriteCfg()
+        {
+            var header = new byte[256];
+            "A122".Select(c => (byte)c).ToArray().CopyTo(header, 4);
+            BitConverter.GetBytes((ushort)16).CopyTo(header, 160);
+            BitConverter.GetBytes((ushort)5900).CopyTo(header, 184);
+            header[192] = 100;
+            header[197] = 10;
+            BitConverter.GetBytes((ushort)10).CopyTo(header, 206);
+            BitConverter.GetBytes((ushort)10).CopyTo(header, 208);
+            string path = Path.Combine(folder, "scan.cfg");
+            File.WriteAllBytes(path, header);
+            for (int h = 1; h <= 6; h++)
+                for (int v = 1; v <= 3; v++)
+                    using (var data = new BinaryWriter(File.Create(Path.Combine(folder, h + "_" + v + ".raw"))))
+                        for (int k = 0; k < 16; k++)
+                            data.Write((short)((k == 8 ? 2 : k == 7 || k == 9 ? -1 : 0) * (h <= 3 ? 450 : 150)));
+            return path;
+        }
+
+        /// <summary>An .sgr of two 256 x 160 byte frames and its .cfg settings, high in the first half of the columns.</summary>
+        private string WriteSgr()
+        {
+            File.WriteAllLines(Path.Combine(folder, "scan.cfg"), new[] { "19:0", "20:0", "21:25", "22:16", "115:1" });
+            var frames = new byte[2 * 160 * 256];
+            for (int i = 0; i < frames.Length; i++)
+                frames[i] = (byte)(i % 256 < 128 ? 230 : 80);
+            string path = Path.Combine(folder, "scan.sgr");
+            File.WriteAllBytes(path, frames);
+            return path;
+        }
+
+        /// <summary>A scanmap of two scan items beside viewer.cfg; the second item has two 256 x 160 frames, high in the first half of the columns.</summary>
+        private string WriteScm()
+        {
+            string path = Path.Combine(folder, "Scanmap.scm");
+            File.WriteAllLines(path, new[] { "scanA 1 odd:0 offset:0", "scanB 1 odd:0 offset:0" });
+            File.WriteAllLines(Path.Combine(folder, "viewer.cfg"), new[] { "FieldLeft:0", "FieldTop:0", "FieldWidth:25", "FieldHeight:16", "ScanStep:1" });
+            using (var index = new BinaryWriter(File.Create(Path.Combine(folder, "scanB.idx"))))
+            {
+                index.Write((short)0);
+                index.Write((short)1);
+            }
+            using (var data = new BinaryWriter(File.Create(Path.Combine(folder, "scanB.scn"))))
+                for (int i = 0; i < 2 * 160 * 256; i++)
+                    data.Write((ushort)(i % 256 < 128 ? 3600 : 1200));
+            return path;
+        }
+
+        [Theory]
+        [InlineData("cfg raw")]
+        [InlineData("cfg saft")]
+        [InlineData("sgr")]
+        [InlineData("scm")]
+        public void ADataSetThatAsksOpensWhenItsDialogsAreAnsweredAndIsDrawn(string type)
+        {
+            string path = type.StartsWith("cfg") ? WriteCfg() : type == "sgr" ? WriteSgr() : WriteScm();
+            List<string> asked;
+
+            using (var program = RunningProgram.Start(type.StartsWith("cfg") ? SoftwareTypeEnum.Concrete : SoftwareTypeEnum.Metal))
+            using (AnswerDialogs(type == "cfg saft", out asked))
+            {
+                OpenRecent(program, path);
+                program.WaitDrawn();
+
+                if (type == "cfg raw")
+                {
+                    Assert.Equal(new[] { "MonolithReadingForm", "EnterVelocityForm" }, asked);
+                    AssertVolumeShows(program, 900 << 5, 300 << 5);
+                }
+                else if (type == "cfg saft")
+                {
+                    Assert.Equal(new[] { "MonolithReadingForm", "EnterVelocityForm" }, asked);
+                    // The reconstruction is scaled to its maximum: its echoes reach the top of the colour scale.
+                    int n = CountOnVolume(program, Enumerable.Range(0, 9).Select(i => (ushort)(28672 + i * 512)).ToArray()).Sum();
+                    Assert.True(n > 20, "the volume view shows the reconstruction's echoes at the top of the scale");
+                }
+                else if (type == "sgr")
+                {
+                    Assert.Equal(new[] { "EnterEncoderFactorForm" }, asked);
+                    AssertVolumeShows(program, 230 << 7, 80 << 7);
+                }
+                else
+                {
+                    Assert.Equal(new[] { "ScanItemsSelectionForm", "EnterEncoderFactorForm" }, asked);
+                    AssertVolumeShows(program, 3600 << 3, 1200 << 3);
+                }
+            }
+        }
+
+        private static MenuControl Menu(RunningProgram program) => program.Field<MenuControl>("ExpandedMenu");
+
+        private static void Click(MenuControl menu, string handler) => typeof(MenuControl).GetMethod(handler, RunningProgram.Any).Invoke(menu, new object[] { menu, EventArgs.Empty });
+
+        private static bool SaveEnabled(MenuControl menu)
+        {
+            var popup = (MenuPopupControl)typeof(MenuControl).GetField("menuContainer", RunningProgram.Any).GetValue(menu);
+            return popup.SaveButton.Enabled;
+        }
+
+        [Fact]
+        public void ABadFileShowsTheWrongFormatErrorAndNoDataSetIsOpen()
+        {
+            string path = Path.Combine(folder, "bad.ivv");
+            File.WriteAllBytes(path, new byte[] { 64, 0, 0, 0, 99, 0, 0, 0 });
+            List<string> seen;
+
+            using (var program = RunningProgram.Start())
+            using (AnswerDialogs(false, out seen))
+            {
+                OpenRecent(program, path);
+                RunningProgram.Pump(() => seen.Count > 0, "the load error is shown");
+                Application.DoEvents();
+
+                Assert.Equal(new[] { "ErrorForm: " + Dictionary.Languages.Messages.GuiResource.MessageWrongFileFormat }, seen);
+                Assert.Empty(program.Field<PictureBox>("ViewArea").Controls);
+                Assert.False(SaveEnabled(Menu(program)));
+                Assert.False((bool)RunningProgram.Get(program.Controller, "isRendered"));
+            }
+        }
+
+        [Fact]
+        public void ReloadReadsTheFileAgainAndDrawsWhatItNowHolds()
+        {
+            string path = WriteIvv();
+            using (var program = RunningProgram.Start())
+            {
+                OpenRecent(program, path);
+                program.WaitDrawn();
+                // The file changes on disk: all its samples are now high.
+                var bytes = File.ReadAllBytes(path);
+                for (int i = 64; i < bytes.Length; i += 2)
+                    BitConverter.GetBytes(High).CopyTo(bytes, i);
+                File.WriteAllBytes(path, bytes);
+
+                Click(Menu(program), "QuickReloadPictureBox_Click");
+                program.WaitDrawn();
+
+                int[] counts = CountOnVolume(program, High, Low);
+                Assert.True(counts[0] > 20, "the reloaded volume shows the high values");
+                Assert.Equal(0, counts[1]);
+            }
+        }
+
+        [Fact]
+        public void SaveWritesAnIvvThatOpensAgainWithTheSameVolume()
+        {
+            string path = WriteM3d();
+            string saved = Path.Combine(folder, "saved.ivv");
+            using (var program = RunningProgram.Start())
+            {
+                OpenRecent(program, path);
+                program.WaitDrawn();
+
+                program.Call("ExpandedMenu_FileSaving", saved);
+                Assert.True((bool)typeof(Viewer).GetField("isProgressBarActive", RunningProgram.Any).GetValue(program.Viewer), "saving shows its progress bar");
+                RunningProgram.Pump(() => !(bool)typeof(Viewer).GetField("isProgressBarActive", RunningProgram.Any).GetValue(program.Viewer), "the save finishes");
+                Assert.True(File.Exists(saved));
+
+                OpenRecent(program, saved);
+                program.WaitDrawn();
+                AssertVolumeShows(program, High, Low);
+            }
+        }
+
+        [Fact]
+        public void CloseEmptiesTheViewAndReleasesTheDataSet()
+        {
+            string path = WriteIvv();
+            using (var program = RunningProgram.Start())
+            {
+                OpenRecent(program, path);
+                program.WaitDrawn();
+                var engineContext = typeof(VolumeRenderEngine.VolumeEngine).GetField("context", RunningProgram.Any);
+                Assert.NotNull(engineContext.GetValue(program.Engine));
+
+                Click(Menu(program), "CloseButton_Click");
+                RunningProgram.Pump(() => engineContext.GetValue(program.Engine) == null, "the engine releases the data set");
+
+                var view = program.Field<PictureBox>("ViewArea");
+                Assert.Empty(view.Controls);
+                Assert.False(SaveEnabled(Menu(program)));
+                using (Bitmap shot = RunningProgram.Grab(view))
+                    Assert.Equal(Color.White.ToArgb(), shot.GetPixel(shot.Width / 2, shot.Height / 2).ToArgb());
+            }
+        }
+    }
+}
