@@ -13,8 +13,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 2-5 through the program: a data set of each type opened from the menu's recent-file
-    /// button, drawn, reloaded, saved as .ivv and opened again, closed; a bad file's load error.
+    /// Jobs 2-5 through the program: a data set of each type opened from the menu (Open, the
+    /// quick-load icon, a recent-file button), drawn, reloaded, saved as .ivv and opened again, closed; a bad file's load error.
     /// </summary>
     public class DataSetJobsTests : IDisposable
     {
@@ -135,18 +135,44 @@ namespace Tests
             return Path.Combine(folder, "1-1.lbv");
         }
 
+        /// <summary>
+        /// Clicks the menu's Open button or the quick-load icon; in the open dialog that follows
+        /// types the file's path and presses Open, as the user does.
+        /// </summary>
+        private static void OpenThroughDialog(RunningProgram program, string path, string handler)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm");
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                    dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                }
+            };
+            timer.Start();
+            MenuControl menu = program.Field<MenuControl>("ExpandedMenu");
+            typeof(MenuControl).GetMethod(handler, RunningProgram.Any).Invoke(menu, new object[] { menu, EventArgs.Empty });
+            timer.Dispose();
+        }
+
         [Theory]
-        [InlineData("ivv")]
-        [InlineData("m3d")]
-        [InlineData("mlc")]
-        [InlineData("lbv")]
-        public void ARecentFileOfEachConcreteTypeOpensWithItsProgressAndIsDrawn(string type)
+        [InlineData("ivv", "OpenButton_Click")]
+        [InlineData("m3d", "QuickLoadPictureBox_Click")]
+        [InlineData("mlc", "RecentButton_MouseClick")]
+        [InlineData("lbv", "RecentButton_MouseClick")]
+        public void EachConcreteTypeOpensFromTheMenuWithItsProgressAndIsDrawn(string type, string control)
         {
             string path = type == "ivv" ? WriteIvv() : type == "m3d" ? WriteM3d() : type == "mlc" ? WriteMlc() : WriteLbv();
 
             using (var program = RunningProgram.Start())
             {
-                OpenRecent(program, path);
+                if (control == "RecentButton_MouseClick")
+                    OpenRecent(program, path);
+                else
+                    OpenThroughDialog(program, path, control);
                 program.WaitDrawn();
 
                 AssertVolumeShows(program, High, Low);
