@@ -79,8 +79,8 @@ namespace ViewerControls
         }
 
         /// <summary>
-        /// Reset and InitState clear the highlight (arrows off) without raising
-        /// OriginSystemEnabling.
+        /// Reset clears the highlight and InitState sets it (the volume view draws its origin
+        /// arrows from the start), neither raising OriginSystemEnabling.
         /// </summary>
         public void Reset()
         {
@@ -91,7 +91,7 @@ namespace ViewerControls
 
         public void InitState()
         {
-            ButtonChecked = false;
+            ButtonChecked = true;
 
             SetButtonBackground();
         }
