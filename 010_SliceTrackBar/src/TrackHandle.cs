@@ -39,7 +39,7 @@ namespace SliceTrackBar
     public int boundEndSlice = 100;
 
     /// <summary>
-    /// Raised when the mouse or a key moves the handle, and when a drag ends.
+    /// Raised when the mouse, a key or StartSlice/EndSlice moves the handle, and when a drag ends.
     /// </summary>
     public event EventHandler ValueChanged;
 
@@ -65,7 +65,7 @@ namespace SliceTrackBar
     /// </summary>
     public int StartSlice {
       get { return startSlice; }
-      set { startSlice = value; Invalidate(); }
+      set { MoveHandle(value, endSlice); }
     }
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace SliceTrackBar
     /// </summary>
     public int EndSlice {
       get { return endSlice; }
-      set { endSlice = value; Invalidate(); }
+      set { MoveHandle(startSlice, value); }
     }
 
     /// <summary>
