@@ -476,7 +476,7 @@ namespace IntroView_JALBETOR
         public void OriginSystemEnabling(bool enabled)
         {
             OriginArrowsMessage msg = new OriginArrowsMessage(enabled);
-            guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
+            guiForm.AddVolumeRequestIfNeeded(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
@@ -545,21 +545,21 @@ namespace IntroView_JALBETOR
         public void BPlanesVisible(bool visible)
         {
             GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.XPlanes, visible);
-            guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
+            guiForm.AddVolumeRequestIfNeeded(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void CPlanesVisible(bool visible)
         {
             GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.YPlanes, visible);
-            guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
+            guiForm.AddVolumeRequestIfNeeded(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
 
         public void DPlanesVisible(bool visible)
         {
             GatedPlanesMessage msg = new GatedPlanesMessage(GatedPlanesEnum.ZPlanes, visible);
-            guiForm.AddVolumeRequest(msg.MessageType, msg.TimeStamp);
+            guiForm.AddVolumeRequestIfNeeded(msg.MessageType, msg.TimeStamp);
             RenderingEngine.PushMessage(msg);
         }
         
