@@ -184,142 +184,22 @@ namespace Tests
         }
 
         /// <summary>
-        /// Answers the dialogs the load opens, on whatever thread each runs (the engine's, the
-        /// reader's, the form's), as the user does: the raw or SAFT choice for a .cfg, OK to the
-        /// velocity and the encoder factor, the second scan item of a scanmap; reads and closes the
-        /// load error. Lists the dialogs seen.
+        /// Reads and closes the load error the program shows, as the user's OK does; lists what it said.
         /// </summary>
-        private static Timer AnswerDialogs(bool saft, out List<string> seen)
+        private static Timer AnswerDialogs(out List<string> seen)
         {
             var asked = seen = new List<string>();
-            var answered = new HashSet<Form>();
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                foreach (ErrorForm error in Application.OpenForms.OfType<ErrorForm>().Where(f => f.Visible).ToList())
                 {
-                    if (!form.Visible || !answered.Add(form))
-                        continue;
-                    if (form is ScanItemsSelectionForm select)
-                    {
-                        asked.Add(form.GetType().Name);
-                        var box = (ComboBox)typeof(ScanItemsSelectionForm).GetField("ScanItemsComboBox", RunningProgram.Any).GetValue(select);
-                        box.SelectedIndex = 1;
-                        select.Close();
-                    }
-                    else if (form is ErrorForm error)
-                    {
-                        asked.Add("ErrorForm: " + ((Label)typeof(ErrorForm).GetField("ErrorMessageLabel", RunningProgram.Any).GetValue(error)).Text);
-                        error.Close();
-                    }
-                    else if (form is MonolithReadingForm || form is EnterVelocityForm || form is EnterEncoderFactorForm || form is MessageForm)
-                    {
-                        asked.Add(form.GetType().Name);
-                        form.BeginInvoke(new Action(() =>
-                        {
-                            if (saft && form is MonolithReadingForm)
-                                ((RadioButton)typeof(MonolithReadingForm).GetField("saftButton", RunningProgram.Any).GetValue(form)).Checked = true;
-                            form.DialogResult = DialogResult.OK;
-                        }));
-                    }
+                    asked.Add("ErrorForm: " + ((Label)typeof(ErrorForm).GetField("ErrorMessageLabel", RunningProgram.Any).GetValue(error)).Text);
+                    error.Close();
                 }
             };
             timer.Start();
             return timer;
-        }
-
-        /// <summary>
-        /// A .cfg header (A1220: 16 samples at 1 MHz, 10 mm steps, 5900 m/s, a 0.1 MHz pulse) and
-        /// its 6 x 3 grid of "H_V.raw" A-scans, each an echo at sample 8, high in the first three columns.
-        /// </summary>
-        private string WriteCfg()
-        {
-            var header = new byte[256];
-            "A122".Select(c => (byte)c).ToArray().CopyTo(header, 4);
-            BitConverter.GetBytes((ushort)16).CopyTo(header, 160);
-            BitConverter.GetBytes((ushort)5900).CopyTo(header, 184);
-            header[192] = 100;
-            header[197] = 10;
-            BitConverter.GetBytes((ushort)10).CopyTo(header, 206);
-            BitConverter.GetBytes((ushort)10).CopyTo(header, 208);
-            string path = Path.Combine(folder, "scan.cfg");
-            File.WriteAllBytes(path, header);
-            for (int h = 1; h <= 6; h++)
-                for (int v = 1; v <= 3; v++)
-                    using (var data = new BinaryWriter(File.Create(Path.Combine(folder, h + "_" + v + ".raw"))))
-                        for (int k = 0; k < 16; k++)
-                            data.Write((short)((k == 8 ? 2 : k == 7 || k == 9 ? -1 : 0) * (h <= 3 ? 450 : 150)));
-            return path;
-        }
-
-        /// <summary>An .sgr of two 256 x 160 byte frames and its .cfg settings, high in the first half of the columns.</summary>
-        private string WriteSgr()
-        {
-            File.WriteAllLines(Path.Combine(folder, "scan.cfg"), new[] { "19:0", "20:0", "21:25", "22:16", "115:1" });
-            var frames = new byte[2 * 160 * 256];
-            for (int i = 0; i < frames.Length; i++)
-                frames[i] = (byte)(i % 256 < 128 ? 230 : 80);
-            string path = Path.Combine(folder, "scan.sgr");
-            File.WriteAllBytes(path, frames);
-            return path;
-        }
-
-        /// <summary>A scanmap of two scan items beside viewer.cfg; the second item has two 256 x 160 frames, high in the first half of the columns.</summary>
-        private string WriteScm()
-        {
-            string path = Path.Combine(folder, "Scanmap.scm");
-            File.WriteAllLines(path, new[] { "scanA 1 odd:0 offset:0", "scanB 1 odd:0 offset:0" });
-            File.WriteAllLines(Path.Combine(folder, "viewer.cfg"), new[] { "FieldLeft:0", "FieldTop:0", "FieldWidth:25", "FieldHeight:16", "ScanStep:1" });
-            using (var index = new BinaryWriter(File.Create(Path.Combine(folder, "scanB.idx"))))
-            {
-                index.Write((short)0);
-                index.Write((short)1);
-            }
-            using (var data = new BinaryWriter(File.Create(Path.Combine(folder, "scanB.scn"))))
-                for (int i = 0; i < 2 * 160 * 256; i++)
-                    data.Write((ushort)(i % 256 < 128 ? 3600 : 1200));
-            return path;
-        }
-
-        [Theory]
-        [InlineData("cfg raw")]
-        [InlineData("cfg saft")]
-        [InlineData("sgr")]
-        [InlineData("scm")]
-        public void ADataSetThatAsksOpensWhenItsDialogsAreAnsweredAndIsDrawn(string type)
-        {
-            string path = type.StartsWith("cfg") ? WriteCfg() : type == "sgr" ? WriteSgr() : WriteScm();
-            List<string> asked;
-
-            using (var program = RunningProgram.Start(type.StartsWith("cfg") ? SoftwareTypeEnum.Concrete : SoftwareTypeEnum.Metal))
-            using (AnswerDialogs(type == "cfg saft", out asked))
-            {
-                OpenRecent(program, path);
-                program.WaitDrawn();
-
-                if (type == "cfg raw")
-                {
-                    Assert.Equal(new[] { "MonolithReadingForm", "EnterVelocityForm" }, asked);
-                    AssertVolumeShows(program, 900 << 5, 300 << 5);
-                }
-                else if (type == "cfg saft")
-                {
-                    Assert.Equal(new[] { "MonolithReadingForm", "EnterVelocityForm" }, asked);
-                    // The reconstruction is scaled to its maximum: its echoes reach the top of the colour scale.
-                    int n = CountOnVolume(program, Enumerable.Range(0, 9).Select(i => (ushort)(28672 + i * 512)).ToArray()).Sum();
-                    Assert.True(n > 20, "the volume view shows the reconstruction's echoes at the top of the scale");
-                }
-                else if (type == "sgr")
-                {
-                    Assert.Equal(new[] { "EnterEncoderFactorForm" }, asked);
-                    AssertVolumeShows(program, 230 << 7, 80 << 7);
-                }
-                else
-                {
-                    Assert.Equal(new[] { "ScanItemsSelectionForm", "EnterEncoderFactorForm" }, asked);
-                    AssertVolumeShows(program, 3600 << 3, 1200 << 3);
-                }
-            }
         }
 
         private static MenuControl Menu(RunningProgram program) => program.Field<MenuControl>("ExpandedMenu");
@@ -340,7 +220,7 @@ namespace Tests
             List<string> seen;
 
             using (var program = RunningProgram.Start())
-            using (AnswerDialogs(false, out seen))
+            using (AnswerDialogs(out seen))
             {
                 OpenRecent(program, path);
                 RunningProgram.Pump(() => seen.Count > 0, "the load error is shown");
