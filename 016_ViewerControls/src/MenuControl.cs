@@ -658,11 +658,11 @@ namespace ViewerControls
             {
                 var dlgOpenFile = new OpenFileDialog();
                 dlgOpenFile.InitialDirectory
-                    = "C:\\";
+                    = Path.GetPathRoot(Application.StartupPath);
                 dlgOpenFile.SupportMultiDottedExtensions
                     = true;
 
-                // The folder of the last loaded file is used instead of C:\ while it still exists.
+                // The folder of the last loaded file is used instead of the program's drive root while it still exists.
                 if (Directory.Exists(this.dataFolder))
                     dlgOpenFile.InitialDirectory = this.dataFolder;
 
@@ -1020,7 +1020,7 @@ namespace ViewerControls
 
                 dlg.InitialDirectory
                     =
-                    "C:\\";
+                    Path.GetPathRoot(Application.StartupPath);
 
             // A file title loses its extension before it is offered as the .ivv name. A folder
             // title is offered as it is.
