@@ -76,23 +76,7 @@ namespace Tests
                 .All(w => !program.Field<RenderWindow>(w).IsBusy), "the views are drawn");
         }
 
-        /// <summary>The pixels of a shot, row by row, as ARGB.</summary>
-        private static int[] Pixels(Bitmap shot)
-        {
-            var data = shot.LockBits(new Rectangle(Point.Empty, shot.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            var pixels = new int[shot.Width * shot.Height];
-            for (int y = 0; y < shot.Height; y++)
-                System.Runtime.InteropServices.Marshal.Copy(data.Scan0 + y * data.Stride, pixels, y * shot.Width, shot.Width);
-            shot.UnlockBits(data);
-            return pixels;
-        }
-
-        private static bool Near(int argb, Color color) =>
-            Math.Abs((argb >> 16 & 255) - color.R) <= 6 && Math.Abs((argb >> 8 & 255) - color.G) <= 6 && Math.Abs((argb & 255) - color.B) <= 6;
-
-        private static int Count(Bitmap shot, Color color) => Pixels(shot).Count(p => Near(p, color));
-
-        private static int Count(Control view, Color color) => Count(RunningProgram.Grab(view), color);
+        private static int Count(Control view, Color color) => VolumeEngineTests.Count(RunningProgram.Grab(view), color);
 
         /// <summary>Drags a slider's cursor with the mouse, as its area's handlers see it.</summary>
         private static void Drag(Control slider, string area, int x, int from, int to)
@@ -163,8 +147,8 @@ namespace Tests
                     Field<ToolStripMenuItem>(thop, preset.Item).PerformClick();
                     Drawn(program);
                     Bitmap shot = RunningProgram.Grab(volume);
-                    Assert.True(Count(shot, MapColor(preset.Scale, High)) > 20, preset.Item + ": high");
-                    Assert.True(Count(shot, MapColor(preset.Scale, Low)) > 20, preset.Item + ": low");
+                    Assert.True(VolumeEngineTests.Count(shot, MapColor(preset.Scale, High)) > 20, preset.Item + ": high");
+                    Assert.True(VolumeEngineTests.Count(shot, MapColor(preset.Scale, Low)) > 20, preset.Item + ": low");
                 }
 
                 // The user table, found in the folder at the start, in the colour menu.
@@ -229,7 +213,7 @@ namespace Tests
                 Drawn(program);
                 Assert.Equal(80, thop.Opacity);
                 Bitmap opaque = RunningProgram.Grab(volume);
-                int[] before = Pixels(texture), after = Pixels(opaque);
+                int[] before = VolumeEngineTests.Pixels(texture), after = VolumeEngineTests.Pixels(opaque);
                 int changed = Enumerable.Range(0, after.Length).Count(i => after[i] != before[i]);
                 Assert.True(changed > 100, "opacity: " + changed);
             }
@@ -239,11 +223,11 @@ namespace Tests
         private static Point[] Defects(Control view)
         {
             Bitmap shot = RunningProgram.Grab(view);
-            int[] pixels = Pixels(shot);
+            int[] pixels = VolumeEngineTests.Pixels(shot);
             // Within the edges (a dark frame line runs along them).
             return Enumerable.Range(0, pixels.Length).Select(i => new Point(i % shot.Width, i / shot.Width))
                 .Where(p => p.X > 2 && p.Y > 2 && p.X < shot.Width - 3 && p.Y < shot.Height - 3)
-                .Where(p => Near(pixels[p.Y * shot.Width + p.X], Color.Black)).ToArray();
+                .Where(p => VolumeSceneWindowTests.Near(Color.FromArgb(pixels[p.Y * shot.Width + p.X]), Color.Black, 6)).ToArray();
         }
 
         [Fact]

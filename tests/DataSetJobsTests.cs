@@ -43,22 +43,8 @@ namespace Tests
         /// <summary>How many pixels of the volume view show each of the colour scale's colours of these samples (15-bit).</summary>
         private static int[] CountOnVolume(RunningProgram program, params ushort[] samples)
         {
-            Color[] colors = samples.Select(VolumeEngineTests.MapColor).ToArray();
-            var counts = new int[colors.Length];
             using (Bitmap shot = RunningProgram.Grab(program.Field<Control>("volumeWindow")))
-            {
-                var data = shot.LockBits(new Rectangle(Point.Empty, shot.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                var pixels = new int[shot.Width * shot.Height];
-                System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
-                shot.UnlockBits(data);
-                foreach (int pixel in pixels)
-                {
-                    Color c = Color.FromArgb(pixel);
-                    for (int i = 0; i < colors.Length; i++)
-                        if (Math.Abs(c.R - colors[i].R) <= 6 && Math.Abs(c.G - colors[i].G) <= 6 && Math.Abs(c.B - colors[i].B) <= 6) counts[i]++;
-                }
-            }
-            return counts;
+                return samples.Select(s => VolumeEngineTests.Count(shot, VolumeEngineTests.MapColor(s))).ToArray();
         }
 
         /// <summary>The volume view shows both halves of the data set: the high and the low values (as 15-bit samples).</summary>

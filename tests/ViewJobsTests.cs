@@ -95,26 +95,6 @@ namespace Tests
             return RunningProgram.Grab(p.Field<Control>(window));
         }
 
-        private static int Count(Bitmap shot, Color color)
-        {
-            return Count(shot, c => Math.Abs(c.R - color.R) <= 6 && Math.Abs(c.G - color.G) <= 6 && Math.Abs(c.B - color.B) <= 6);
-        }
-
-        private static int Count(Bitmap shot, Func<Color, bool> test)
-        {
-            return Pixels(shot).Count(argb => test(Color.FromArgb(argb)));
-        }
-
-        private static int[] Pixels(Bitmap shot)
-        {
-            var data = shot.LockBits(new Rectangle(Point.Empty, shot.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-            var pixels = new int[shot.Width * shot.Height];
-            for (int y = 0; y < shot.Height; y++)
-                System.Runtime.InteropServices.Marshal.Copy(data.Scan0 + y * data.Stride, pixels, y * shot.Width, shot.Width);
-            shot.UnlockBits(data);
-            return pixels;
-        }
-
         private static Bitmap Corner(Bitmap shot)
         {
             return shot.Clone(new Rectangle(shot.Width - 300, shot.Height - 300, 300, 300), shot.PixelFormat);
@@ -124,7 +104,7 @@ namespace Tests
 
         private static bool Same(Bitmap a, Bitmap b)
         {
-            return a.Size == b.Size && Pixels(a).SequenceEqual(Pixels(b));
+            return a.Size == b.Size && VolumeEngineTests.Pixels(a).SequenceEqual(VolumeEngineTests.Pixels(b));
         }
 
         [Fact]
@@ -139,51 +119,51 @@ namespace Tests
                 var scan = p.Field<ScanWindow>("bscanWindow");
                 Assert.Same(scan, area.Controls.Cast<Control>().Single());
                 var b = Grab(p, "bscanWindow");
-                Assert.True(Count(b, High) > 1000 && Count(b, Mid) > 1000 && Count(b, Low) > 1000, "the B-scan shows all three values");
+                Assert.True(VolumeEngineTests.Count(b, High) > 1000 && VolumeEngineTests.Count(b, Mid) > 1000 && VolumeEngineTests.Count(b, Low) > 1000, "the B-scan shows all three values");
 
                 // Real aspect ratio: the B-scan (23 x 11 mm) is drawn at one scale on both axes,
                 // leaving bands of the window free; fit to window fills the window again.
-                int filled = Count(b, High);
+                int filled = VolumeEngineTests.Count(b, High);
                 Click(p, "Buttons.Zoom", "ProportionButton");
                 Size drawn = scan.DrawingAreaSize;
                 Assert.InRange(drawn.Width / (double)drawn.Height, 23 / 11.0 - 0.05, 23 / 11.0 + 0.05);
-                Assert.InRange(Count(Grab(p, "bscanWindow"), High), 1000, filled * 9 / 10);
+                Assert.InRange(VolumeEngineTests.Count(Grab(p, "bscanWindow"), High), 1000, filled * 9 / 10);
                 Click(p, "Buttons.Zoom", "FitToScreenButton");
-                Assert.Equal(filled, Count(Grab(p, "bscanWindow"), High));
+                Assert.Equal(filled, VolumeEngineTests.Count(Grab(p, "bscanWindow"), High));
 
                 // The overview: the volume in a 300 x 300 inset at the B-scan's lower right corner.
                 Click(p, "Buttons.VolumeOverview", "Button");
                 var volume = p.Field<Control>("volumeWindow");
                 Assert.Same(scan, volume.Parent);
                 var corner = Corner(Grab(p, "bscanWindow"));
-                Assert.True(Count(corner, White) > 1000 && Count(corner, High) > 100, "the inset shows the volume");
+                Assert.True(VolumeEngineTests.Count(corner, White) > 1000 && VolumeEngineTests.Count(corner, High) > 100, "the inset shows the volume");
                 Click(p, "Buttons.VolumeOverview", "Button");
                 Assert.Null(volume.Parent);
-                Assert.Equal(0, Count(Corner(Grab(p, "bscanWindow")), White));
+                Assert.Equal(0, VolumeEngineTests.Count(Corner(Grab(p, "bscanWindow")), White));
 
                 Click(p, "Buttons.BCDScan", "CScanButton");
                 Assert.Same(p.Field<Control>("cscanWindow"), area.Controls.Cast<Control>().Single());
                 var c = Grab(p, "cscanWindow");
-                Assert.True(Count(c, High) > 1000 && Count(c, Mid) > 1000, "the C-scan shows the high and the middle value");
-                Assert.Equal(0, Count(c, Low));
+                Assert.True(VolumeEngineTests.Count(c, High) > 1000 && VolumeEngineTests.Count(c, Mid) > 1000, "the C-scan shows the high and the middle value");
+                Assert.Equal(0, VolumeEngineTests.Count(c, Low));
 
                 Click(p, "Buttons.BCDScan", "DScanButton");
                 var d = Grab(p, "dscanWindow");
-                Assert.True(Count(d, High) > 1000, "the D-scan shows the high value");
-                Assert.Equal(0, Count(d, Mid) + Count(d, Low));
+                Assert.True(VolumeEngineTests.Count(d, High) > 1000, "the D-scan shows the high value");
+                Assert.Equal(0, VolumeEngineTests.Count(d, Mid) + VolumeEngineTests.Count(d, Low));
 
                 Click(p, "Buttons.BCDScan", "BCDButton");
                 foreach (string w in new[] { "bscanWindow", "cscanWindow", "dscanWindow", "volumeWindow" })
                 {
                     Assert.True(p.Field<Control>(w).Visible && p.Field<Control>(w).Width < area.Width * 2 / 3, w + " in its quarter");
-                    Assert.True(Count(Grab(p, w), High) > 100, w + " shows the data");
+                    Assert.True(VolumeEngineTests.Count(Grab(p, w), High) > 100, w + " shows the data");
                 }
-                Assert.True(Count(Grab(p, "bscanWindow"), Low) > 100 && Count(Grab(p, "cscanWindow"), Low) == 0, "each quarter shows its own scan");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "bscanWindow"), Low) > 100 && VolumeEngineTests.Count(Grab(p, "cscanWindow"), Low) == 0, "each quarter shows its own scan");
 
                 Click(p, "Buttons.BCDScan", "VolumeButton");
                 Assert.Same(volume, area.Controls.Cast<Control>().Single());
                 var v = Grab(p, "volumeWindow");
-                Assert.True(Count(v, High) > 1000 && Count(v, Mid) > 100 && Count(v, White) > 1000, "the volume is drawn on its background");
+                Assert.True(VolumeEngineTests.Count(v, High) > 1000 && VolumeEngineTests.Count(v, Mid) > 100 && VolumeEngineTests.Count(v, White) > 1000, "the volume is drawn on its background");
             }
             File.Delete(path);
         }
@@ -204,11 +184,11 @@ namespace Tests
 
                 // The origin arrows are drawn from the start: the button's first click hides them.
                 Func<Color, bool> red = col => col.R > 200 && col.G < 60 && col.B < 60;
-                Assert.True(Count(raycast, red) > 20, "the red origin arrow is drawn");
+                Assert.True(VolumeEngineTests.Count(raycast, red) > 20, "the red origin arrow is drawn");
                 Click(p, "Buttons.OriginSystem", "Button");
-                Assert.Equal(0, Count(Grab(p, "volumeWindow"), red));
+                Assert.Equal(0, VolumeEngineTests.Count(Grab(p, "volumeWindow"), red));
                 Click(p, "Buttons.OriginSystem", "Button");
-                Assert.True(Count(Grab(p, "volumeWindow"), red) > 20, "the arrows are back");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), red) > 20, "the arrows are back");
 
                 // Left drag turns, right drag pans, the wheel zooms in.
                 var area = Part<Control>(p.Field<RenderWindow>("volumeWindow"), "DrawingArea");
@@ -230,7 +210,7 @@ namespace Tests
                 var panned = Grab(p, "volumeWindow");
                 Assert.False(Same(turned, panned), "the drag pans the volume");
                 NewVolumeImage(p, () => Mouse(p.Viewer, "MouseWheel", MouseButtons.None, 0, 0, 120));
-                Assert.True(Count(Grab(p, "volumeWindow"), White) < Count(panned, White), "the wheel zooms in");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), White) < VolumeEngineTests.Count(panned, White), "the wheel zooms in");
 
                 // The move pad over the volume: held arrow turns, held zoom-in zooms in.
                 Click(p, "Buttons.Moving", "Button");
@@ -245,16 +225,16 @@ namespace Tests
                 var zoomIn = Part<Control>(pad, "zoomInButton");
                 NewVolumeImage(p, () => Mouse(zoomIn, "MouseDown", MouseButtons.Left, 5, 5));
                 NewVolumeImage(p, () => Mouse(zoomIn, "MouseUp", MouseButtons.Left, 5, 5));
-                Assert.True(Count(Grab(p, "volumeWindow"), White) < Count(turned, White), "the pad zooms in");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), White) < VolumeEngineTests.Count(turned, White), "the pad zooms in");
 
                 // The surface at a threshold of 40 % (set as the threshold control sets it): the
                 // gold iso-surface between 30000 and the lower values at x = 12.
                 Click(p, "Buttons.RenderMode", "SurfaceButton");
                 Func<Color, bool> gold = col => col.R > 100 && col.G > 60 && col.B < 60 && col.R >= col.G;
-                Assert.True(Count(Grab(p, "volumeWindow"), gold) < 50, "no surface at a threshold of 0");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), gold) < 50, "no surface at a threshold of 0");
                 p.Call("ThresholdOpacity_ThresholdChangedEvent", 40, false);
                 Settle(p);
-                Assert.True(Count(Grab(p, "volumeWindow"), gold) > 500, "the surface is drawn");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), gold) > 500, "the surface is drawn");
 
                 // In a scan view the arrows' button leaves the views free: the next view button works.
                 Click(p, "Buttons.BCDScan", "BScanButton");
@@ -286,17 +266,17 @@ namespace Tests
                 // The C gate's start dragged to y = 6: the C-scan and, in cut mode, the B-scan lose
                 // the middle value (y < 6).
                 var volume = Grab(p, "volumeWindow");
-                int mid = Count(Grab(p, "cscanWindow"), Mid);
+                int mid = VolumeEngineTests.Count(Grab(p, "cscanWindow"), Mid);
                 drag(0, 6);
-                Assert.True(Count(Grab(p, "cscanWindow"), Mid) < mid / 10, "the C-scan loses the middle value");
-                Assert.True(Count(Grab(p, "cscanWindow"), Low) > 100, "the C-scan shows the gate's values");
-                Assert.True(Count(Grab(p, "bscanWindow"), Mid) > 100, "full mode: the B-scan keeps the whole data");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "cscanWindow"), Mid) < mid / 10, "the C-scan loses the middle value");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "cscanWindow"), Low) > 100, "the C-scan shows the gate's values");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "bscanWindow"), Mid) > 100, "full mode: the B-scan keeps the whole data");
                 Assert.False(Same(volume, Grab(p, "volumeWindow")), "the volume is cut at the gate");
-                int bMid = Count(Grab(p, "bscanWindow"), Mid);
+                int bMid = VolumeEngineTests.Count(Grab(p, "bscanWindow"), Mid);
                 Click(p, "Buttons.GateMode", "Button");
-                Assert.True(Count(Grab(p, "bscanWindow"), Mid) < bMid / 10, "cut mode: the B-scan is cut at the C gate");
+                Assert.True(VolumeEngineTests.Count(Grab(p, "bscanWindow"), Mid) < bMid / 10, "cut mode: the B-scan is cut at the C gate");
                 Click(p, "Buttons.GateMode", "Button");
-                Assert.Equal(bMid, Count(Grab(p, "bscanWindow"), Mid));
+                Assert.Equal(bMid, VolumeEngineTests.Count(Grab(p, "bscanWindow"), Mid));
 
                 // The cross sections of the C gate shown and hidden from the slider's menu.
                 volume = Grab(p, "volumeWindow");
@@ -310,15 +290,15 @@ namespace Tests
                 // Reset from the slider's menu: the gate spans the data again.
                 Part<ToolStripMenuItem>(sliders, "CResetItem").PerformClick();
                 Settle(p);
-                Assert.Equal(mid, Count(Grab(p, "cscanWindow"), Mid));
+                Assert.Equal(mid, VolumeEngineTests.Count(Grab(p, "cscanWindow"), Mid));
 
                 // Plane mode: the C-scan is the slice at the plane, y = 0 then y = 8.
                 Click(p, "PlaneGateSliders", "PlaneButton");
                 var c = Grab(p, "cscanWindow");
-                Assert.True(Count(c, Mid) > 1000 && Count(c, Low) == 0, "the slice at y = 0");
+                Assert.True(VolumeEngineTests.Count(c, Mid) > 1000 && VolumeEngineTests.Count(c, Low) == 0, "the slice at y = 0");
                 drag(0, 8);
                 c = Grab(p, "cscanWindow");
-                Assert.True(Count(c, Low) > 1000 && Count(c, Mid) < 1000, "the slice at y = 8");
+                Assert.True(VolumeEngineTests.Count(c, Low) > 1000 && VolumeEngineTests.Count(c, Mid) < 1000, "the slice at y = 8");
 
                 // In the C-scan view the cross sections' menu leaves the views free.
                 Click(p, "Buttons.BCDScan", "CScanButton");

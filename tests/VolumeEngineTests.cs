@@ -107,16 +107,20 @@ namespace Tests
             return new ColorSpectrum(512, maps.ColorMapPoints.ToDictionary(p => p.AmplitudeInPercent, p => p.CurrentColor)).GetColor(sample * 2 / 65535f);
         }
 
-        internal static int Count(Bitmap bitmap, Color color)
+        /// <summary>How many pixels are within 6 of the colour in each channel.</summary>
+        internal static int Count(Bitmap bitmap, Color color) => Count(bitmap, c => VolumeSceneWindowTests.Near(c, color, 6));
+
+        internal static int Count(Bitmap bitmap, Func<Color, bool> test) => Pixels(bitmap).Count(argb => test(Color.FromArgb(argb)));
+
+        /// <summary>The pixels of a bitmap, row by row, as ARGB.</summary>
+        internal static int[] Pixels(Bitmap bitmap)
         {
-            int n = 0;
+            var data = bitmap.LockBits(new Rectangle(Point.Empty, bitmap.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            var pixels = new int[bitmap.Width * bitmap.Height];
             for (int y = 0; y < bitmap.Height; y++)
-                for (int x = 0; x < bitmap.Width; x++)
-                {
-                    Color c = bitmap.GetPixel(x, y);
-                    if (Math.Abs(c.R - color.R) <= 6 && Math.Abs(c.G - color.G) <= 6 && Math.Abs(c.B - color.B) <= 6) n++;
-                }
-            return n;
+                System.Runtime.InteropServices.Marshal.Copy(data.Scan0 + y * data.Stride, pixels, y * bitmap.Width, bitmap.Width);
+            bitmap.UnlockBits(data);
+            return pixels;
         }
 
         /// <summary>Loads the file and starts the volume view as the controller's StartRendering does.</summary>

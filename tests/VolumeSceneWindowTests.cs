@@ -137,21 +137,12 @@ namespace Tests
             }
         }
 
-        private static bool Near(Color a, Color b, int tolerance = 12)
+        internal static bool Near(Color a, Color b, int tolerance = 12)
         {
             return Math.Abs(a.R - b.R) <= tolerance && Math.Abs(a.G - b.G) <= tolerance && Math.Abs(a.B - b.B) <= tolerance;
         }
 
         private static bool IsWhite(Color c) { return c.R > 245 && c.G > 245 && c.B > 245; }
-
-        private static int Count(Bitmap bitmap, Func<Color, bool> test)
-        {
-            int n = 0;
-            for (int y = 0; y < bitmap.Height; y++)
-                for (int x = 0; x < bitmap.Width; x++)
-                    if (test(bitmap.GetPixel(x, y))) n++;
-            return n;
-        }
 
         [Fact]
         public void VolumeWindowRaycastsTheBlockWhereItIsAndThresholdAndGainChangeIt()
@@ -224,7 +215,7 @@ namespace Tests
                 // Over 40000 / 65535 only the half of the block at y >= 8 stays inside the surface.
                 scene.Volume.SetThreshold(75);
                 Bitmap half = scene.Volume.RenderToBitmap();
-                int wholeCount = Count(whole, gold), halfCount = Count(half, gold);
+                int wholeCount = VolumeEngineTests.Count(whole, gold), halfCount = VolumeEngineTests.Count(half, gold);
                 Assert.True(halfCount < wholeCount * 0.8 && halfCount > wholeCount * 0.3, wholeCount + " -> " + halfCount);
             }
             finally
@@ -251,15 +242,15 @@ namespace Tests
                 {
                     c.Set(c.Inside);
                     Bitmap inside = c.Window.RenderToBitmap();
-                    int lows = Count(inside, p => Near(p, low, 6)), highs = Count(inside, p => Near(p, high, 6)), zeros = Count(inside, p => Near(p, zero, 6));
+                    int lows = VolumeEngineTests.Count(inside, low), highs = VolumeEngineTests.Count(inside, high), zeros = VolumeEngineTests.Count(inside, zero);
                     Assert.True(zeros > 0, c.Window + ": zeros round the block");
                     Assert.True(highs > 100, c.Window + ": the block's high half, " + highs);
                     Assert.InRange(highs / (double)(highs + lows), c.HighShare - 0.1, c.HighShare + 0.05);
 
                     c.Set(c.Outside);
                     Bitmap outside = c.Window.RenderToBitmap();
-                    Assert.Equal(0, Count(outside, p => Near(p, low, 6) || Near(p, high, 6)));
-                    Assert.True(Count(outside, p => Near(p, zero, 6)) > zeros, c.Window + ": only zeros away from the block");
+                    Assert.Equal(0, VolumeEngineTests.Count(outside, p => Near(p, low, 6) || Near(p, high, 6)));
+                    Assert.True(VolumeEngineTests.Count(outside, zero) > zeros, c.Window + ": only zeros away from the block");
                 }
             }
             finally
