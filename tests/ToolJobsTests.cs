@@ -41,7 +41,7 @@ namespace Tests
         }
 
         /// <summary>A field of o, declared by its class or a base class.</summary>
-        private static T F<T>(object o, string name)
+        internal static T F<T>(object o, string name)
         {
             for (Type t = o.GetType(); t != null; t = t.BaseType)
             {

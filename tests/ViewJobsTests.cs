@@ -47,20 +47,15 @@ namespace Tests
             return p;
         }
 
-        private static T Part<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, RunningProgram.Any).GetValue(owner);
-        }
-
         /// <summary>A click on a button of one of the Viewer's controls ("Buttons.BCDScan" ...).</summary>
         private static void Click(RunningProgram p, string control, string button)
         {
             object owner = p.Viewer;
             foreach (string name in control.Split('.'))
             {
-                owner = Part<object>(owner, name);
+                owner = ToolJobsTests.F<object>(owner, name);
             }
-            Part<Button>(owner, button).PerformClick();
+            ToolJobsTests.F<Button>(owner, button).PerformClick();
             Settle(p);
         }
 
@@ -191,7 +186,7 @@ namespace Tests
                 Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), red) > 20, "the arrows are back");
 
                 // Left drag turns, right drag pans, the wheel zooms in.
-                var area = Part<Control>(p.Field<RenderWindow>("volumeWindow"), "DrawingArea");
+                var area = ToolJobsTests.F<Control>(p.Field<RenderWindow>("volumeWindow"), "DrawingArea");
                 var before = Grab(p, "volumeWindow");
                 NewVolumeImage(p, () =>
                 {
@@ -217,12 +212,12 @@ namespace Tests
                 var pad = p.Field<ViewerControls.VolumeMoveControl>("RotationZoom");
                 Assert.Same(p.Field<Control>("volumeWindow"), pad.Parent);
                 before = Grab(p, "volumeWindow");
-                var right = Part<Control>(pad, "rightButton");
+                var right = ToolJobsTests.F<Control>(pad, "rightButton");
                 NewVolumeImage(p, () => Mouse(right, "MouseDown", MouseButtons.Left, 5, 5));
                 NewVolumeImage(p, () => Mouse(right, "MouseUp", MouseButtons.Left, 5, 5));
                 turned = Grab(p, "volumeWindow");
                 Assert.False(Same(before, turned), "the pad turns the volume");
-                var zoomIn = Part<Control>(pad, "zoomInButton");
+                var zoomIn = ToolJobsTests.F<Control>(pad, "zoomInButton");
                 NewVolumeImage(p, () => Mouse(zoomIn, "MouseDown", MouseButtons.Left, 5, 5));
                 NewVolumeImage(p, () => Mouse(zoomIn, "MouseUp", MouseButtons.Left, 5, 5));
                 Assert.True(VolumeEngineTests.Count(Grab(p, "volumeWindow"), White) < VolumeEngineTests.Count(turned, White), "the pad zooms in");
@@ -253,7 +248,7 @@ namespace Tests
             {
                 Click(p, "Buttons.BCDScan", "BCDButton");
                 var sliders = p.Field<Control>("PlaneGateSliders");
-                var handle = Part<TrackHandle>(Part<SliceTrackBarControl>(sliders, "CSlider"), "handle");
+                var handle = ToolJobsTests.F<TrackHandle>(ToolJobsTests.F<SliceTrackBarControl>(sliders, "CSlider"), "handle");
                 Func<int, int> pixel = slice => (int)typeof(TrackHandle).GetMethod("SliceToPixel", RunningProgram.Any).Invoke(handle, new object[] { slice });
                 Action<int, int> drag = (from, to) =>
                 {
@@ -280,15 +275,15 @@ namespace Tests
 
                 // The cross sections of the C gate shown and hidden from the slider's menu.
                 volume = Grab(p, "volumeWindow");
-                Part<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
+                ToolJobsTests.F<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
                 Settle(p);
                 Assert.False(Same(volume, Grab(p, "volumeWindow")), "the gate's cross sections are drawn");
-                Part<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
+                ToolJobsTests.F<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
                 Settle(p);
                 Assert.True(Same(volume, Grab(p, "volumeWindow")), "and hidden again");
 
                 // Reset from the slider's menu: the gate spans the data again.
-                Part<ToolStripMenuItem>(sliders, "CResetItem").PerformClick();
+                ToolJobsTests.F<ToolStripMenuItem>(sliders, "CResetItem").PerformClick();
                 Settle(p);
                 Assert.Equal(mid, VolumeEngineTests.Count(Grab(p, "cscanWindow"), Mid));
 
@@ -302,7 +297,7 @@ namespace Tests
 
                 // In the C-scan view the cross sections' menu leaves the views free.
                 Click(p, "Buttons.BCDScan", "CScanButton");
-                Part<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
+                ToolJobsTests.F<ToolStripMenuItem>(sliders, "CVisibleItem").PerformClick();
                 Settle(p);
                 Click(p, "Buttons.BCDScan", "DScanButton");
                 Assert.Same(p.Field<Control>("dscanWindow"), p.Field<Control>("ViewArea").Controls.Cast<Control>().Single());

@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Forms;
-using System.ComponentModel;
 
 namespace ViewerControls
 {
@@ -8,74 +6,17 @@ namespace ViewerControls
     /// Toggle button for the move pad over the volume window; each click while not deactivated
     /// flips the checked state and reports the new value.
     /// </summary>
-    public class MoveControl : UserControl
+    public class MoveControl : ToggleButtonControl
     {
         public event Action<bool> MovingEnabling;
 
-        private IContainer components = null;
-        private bool isFreezed = false;
-
-        protected bool ButtonChecked = false;
-
-        ToolTip toolTip = new ToolTip();
-
-        public MoveControl()
+        public MoveControl() : base(global::ViewerControls.Properties.Resources.Arrows, "Move")
         {
-            InitializeComponent();
-            toolTip.SetToolTip(Button, "Move");
         }
 
-        public void ActivateEvents()
+        protected override void OnToggled(bool isChecked)
         {
-            isFreezed = false;
-        }
-
-        /// <summary>
-        /// While deactivated, clicks neither flip the state nor raise the event.
-        /// </summary>
-        public void DeactivateEvents()
-        {
-            isFreezed = true;
-        }
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null) components.Dispose();
-            }
-
-            base.Dispose(disposing);
-        }
-
-        protected void SetButtonBackground()
-        {
-            Button.BackColor = (Enabled && ButtonChecked) ? System.Drawing.SystemColors.ControlLightLight : System.Drawing.SystemColors.Control;
-        }
-
-        protected override void OnEnabledChanged(EventArgs e)
-        {
-            SetButtonBackground();
-
-            base.OnEnabledChanged(e);
-        }
-
-        private void Button_Click(object sender, EventArgs e)
-        {
-            if (!isFreezed)
-            {
-                // Flip before raising, so the event argument is the state after the click.
-                ButtonChecked = !ButtonChecked;
-
-                SetButtonBackground();
-
-                if (MovingEnabling != null) MovingEnabling(ButtonChecked);
-            }
-        }
-
-        public void UpdateGuiLanguage()
-        {
-            toolTip.RemoveAll();
-            toolTip.SetToolTip(Button, "Move");
+            if (MovingEnabling != null) MovingEnabling(isChecked);
         }
 
         /// <summary>
@@ -83,48 +24,7 @@ namespace ViewerControls
         /// </summary>
         public void SwitchOff()
         {
-            ButtonChecked = false;
-
-            SetButtonBackground();
+            SetChecked(false);
         }
-
-
-        #region Component Designer generated code
-        /// <summary> 
-        /// Required method for Designer support - do not modify 
-        /// the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
-        {
-            this.Button = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            // 
-            // Button
-            // 
-            this.Button.Dock = System.Windows.Forms.DockStyle.Left;
-            this.Button.FlatAppearance.BorderColor = System.Drawing.SystemColors.ControlLight;
-            this.Button.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.Button.Image = global::ViewerControls.Properties.Resources.Arrows;
-            this.Button.Location = new System.Drawing.Point(0, 0);
-            this.Button.Name = "Button";
-            this.Button.Size = new System.Drawing.Size(44, 63);
-            this.Button.TabIndex = 0;
-            this.Button.UseVisualStyleBackColor = true;
-            this.Button.Click += new System.EventHandler(this.Button_Click);
-            // 
-            // MoveControl
-            // 
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.Controls.Add(this.Button);
-            this.Font = new System.Drawing.Font("Microsoft Sans Serif", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0)));
-            this.Name = "MoveControl";
-            this.Size = new System.Drawing.Size(44, 63);
-            this.ResumeLayout(false);
-        }
-
-        private System.Windows.Forms.Button Button;
-
-        #endregion
     }
 }
