@@ -96,30 +96,7 @@ namespace Tests
         }
 
         /// <summary>An .lbv folder of 2 x 2 frames "H-V" of 3 x 4 samples; the first frames along the scan high.</summary>
-        private string WriteLbv()
-        {
-            for (int v = 1; v <= 2; v++)
-            {
-                for (int h = 1; h <= 2; h++)
-                {
-                    string name = Path.Combine(folder, h + "-" + v);
-                    using (var header = new BinaryWriter(File.Create(name + ".lbv")))
-                    {
-                        header.Write(new byte[80]);
-                        header.Seek(32, SeekOrigin.Begin);
-                        header.Write(3);
-                        header.Write(5);
-                        header.Seek(60, SeekOrigin.Begin);
-                        foreach (int value in new[] { 2, 3, 3, 4 })
-                            header.Write(value);
-                    }
-                    using (var data = new BinaryWriter(File.Create(name + ".bin")))
-                        for (int n = 0; n < 12; n++)
-                            data.Write((uint)(h == 1 ? High : Low));
-                }
-            }
-            return Path.Combine(folder, "1-1.lbv");
-        }
+        private string WriteLbv() => DataSetLoadingTests.WriteLbv(folder, (h, v, k, i) => h == 1 ? High : Low);
 
         /// <summary>
         /// Clicks the menu's Open button or the quick-load icon; in the open dialog that follows

@@ -125,7 +125,26 @@ namespace Tests
         [Fact]
         public void LbvFolderOfFramesLoadsEveryFrameInPlace()
         {
-            // Frames "H-V": 2 along the scan (3 mm apart), 2 passes; each 3 x 4 px over 2 x 3 mm.
+            DataSetReader reader = Load(WriteLbv(folder, (h, v, k, i) => (uint)(1000 * h + 100 * v + 10 * k + i)), new List<int>(), out var error);
+
+            Assert.Equal(LoadingErrorEnum.OK, error);
+            Assert.Equal(new[] { 2, 4, 6 }, new[] { reader.DimensionGLX, reader.DimensionGLY, reader.DimensionGLZ });
+            Assert.Equal(new[] { 5f, 3f, 5f }, new[] { reader.SizeGLX, reader.SizeGLY, reader.SizeGLZ });
+            // A frame's columns run mirrored, from its place along the scan.
+            for (int v = 1; v <= 2; v++)
+                for (int h = 1; h <= 2; h++)
+                    for (int k = 0; k < 4; k++)
+                        for (int i = 0; i < 3; i++)
+                            Assert.Equal(1000 * h + 100 * v + 10 * k + i,
+                                reader.DataSet[((h - 1) * 3 + 2 - i) * 4 * 2 + k * 2 + v - 1]);
+        }
+
+        /// <summary>
+        /// An .lbv folder of frames "H-V": 2 along the scan (3 mm apart), 2 passes; each 3 x 4 px
+        /// over 2 x 3 mm, sample (k, i) of frame (h, v) given by value. Returns the first frame's path.
+        /// </summary>
+        internal static string WriteLbv(string folder, Func<int, int, int, int, uint> value)
+        {
             for (int v = 1; v <= 2; v++)
             {
                 for (int h = 1; h <= 2; h++)
@@ -138,28 +157,16 @@ namespace Tests
                         header.Write(3);
                         header.Write(5);
                         header.Seek(60, SeekOrigin.Begin);
-                        foreach (int value in new[] { 2, 3, 3, 4 })
-                            header.Write(value);
+                        foreach (int field in new[] { 2, 3, 3, 4 })
+                            header.Write(field);
                     }
                     using (var data = new BinaryWriter(File.Create(name + ".bin")))
                         for (int k = 0; k < 4; k++)
                             for (int i = 0; i < 3; i++)
-                                data.Write((uint)(1000 * h + 100 * v + 10 * k + i));
+                                data.Write(value(h, v, k, i));
                 }
             }
-
-            DataSetReader reader = Load(Path.Combine(folder, "1-1.lbv"), new List<int>(), out var error);
-
-            Assert.Equal(LoadingErrorEnum.OK, error);
-            Assert.Equal(new[] { 2, 4, 6 }, new[] { reader.DimensionGLX, reader.DimensionGLY, reader.DimensionGLZ });
-            Assert.Equal(new[] { 5f, 3f, 5f }, new[] { reader.SizeGLX, reader.SizeGLY, reader.SizeGLZ });
-            // A frame's columns run mirrored, from its place along the scan.
-            for (int v = 1; v <= 2; v++)
-                for (int h = 1; h <= 2; h++)
-                    for (int k = 0; k < 4; k++)
-                        for (int i = 0; i < 3; i++)
-                            Assert.Equal(1000 * h + 100 * v + 10 * k + i,
-                                reader.DataSet[((h - 1) * 3 + 2 - i) * 4 * 2 + k * 2 + v - 1]);
+            return Path.Combine(folder, "1-1.lbv");
         }
     }
 }
