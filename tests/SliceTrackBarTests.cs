@@ -110,7 +110,7 @@ namespace Tests
         }
 
         [Fact]
-        public void KeysStepTheSliceInSliceModeAndTheGateComesBack()
+        public void KeysAndTheTopBoxMoveTheSliceInSliceModeAndTheGateComesBack()
         {
             var changes = new List<SliceChangedEventArgs>();
             using (var form = new Form())
@@ -137,9 +137,21 @@ namespace Tests
                 Assert.Equal(9, bar.CurrentSlice);
                 Assert.Equal(4.5m, Field<CustomNudEditControl>(bar, "top").Value);
 
+                // A typed position and the top box's steps move the whole one-slice handle.
+                var top = Field<CustomNudEditControl>(bar, "top");
+                var edit = Field<UpDownEdit>(top, "edit");
+                edit.Text = "1.5";
+                Call(edit, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Assert.Equal(new[] { 3, 3 }, new[] { handle.StartSlice, handle.EndSlice });
+                Press(top, "downBtn");
+                Assert.Equal(new[] { 4, 4 }, new[] { handle.StartSlice, handle.EndSlice });
+                Press(top, "upBtn");
+                last = changes[changes.Count - 1];
+                Assert.Equal(new[] { 3, 3 }, new[] { last.StartSlice, last.EndSlice });
+
                 bar.SliceMode = SliceMode.Gated;
                 Assert.Equal(new Point(2, 6), bar.CurrentGate);
-                Assert.Equal(9, bar.CurrentSlice);
+                Assert.Equal(3, bar.CurrentSlice);
             }
         }
 

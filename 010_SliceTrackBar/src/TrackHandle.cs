@@ -61,11 +61,11 @@ namespace SliceTrackBar
     }
 
     /// <summary>
-    /// First slice under the handle.
+    /// First slice under the handle. On a handle that is not resizable the whole handle moves.
     /// </summary>
     public int StartSlice {
       get { return startSlice; }
-      set { MoveHandle(value, endSlice); }
+      set { MoveHandle(value, isResizable ? endSlice : value + endSlice - startSlice); }
     }
 
     /// <summary>
