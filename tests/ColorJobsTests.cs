@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using RenderingDataBaseLibrary;
 using RenderingPresentation;
 using VlmFileFormat;
-using VolumeRenderEngine;
 using ViewerControls;
 using Xunit;
 
@@ -195,16 +194,6 @@ namespace Tests
                 Assert.True(Count(volume, amplified) > 20, "gain: amplified");
                 Assert.True(Count(volume, low) < 5, "gain: low");
 
-                // TGC dragged (dB/m): the views' request is answered, and the rendering keeps the
-                // value in dB/mm, as the controller scales it; no view applies a depth gain from it.
-                int T(int value) => (int)Call(tgc, "ConvertTgcValueToCursorPosition", value);
-                Drag(tgc, "SliderArea", 10, T(0), T(15));
-                Drawn(program);
-                Assert.InRange(tgc.TGC, 14, 15);
-                object context = typeof(VolumeEngine).GetField("context", RunningProgram.Any).GetValue(program.Engine);
-                Assert.Equal(tgc.TGC / 1000f, (float)typeof(VolumeRenderingContext).GetField("tgc", RunningProgram.Any).GetValue(context));
-                Assert.True(Count(volume, amplified) > 20, "tgc");
-
                 // Texture mode, opacity typed in: the volume is drawn otherwise.
                 program.Call("Buttons_TextureEnabling");
                 Drawn(program);
@@ -216,6 +205,32 @@ namespace Tests
                 int[] before = VolumeEngineTests.Pixels(texture), after = VolumeEngineTests.Pixels(opaque);
                 int changed = Enumerable.Range(0, after.Length).Count(i => after[i] != before[i]);
                 Assert.True(changed > 100, "opacity: " + changed);
+
+                // TGC dragged (dB/m) on a volume of one value at every depth, 990 mm deep, in the
+                // B-scan alone (depth downwards): at 0 its rows are one colour; at 30 dB/m the deep
+                // rows are drawn amplified and the shallowest row stays as it was.
+                VlmReaderWriter.Write(path, new VLMdescriptor(12, 10, 8, 1f, 110f, 1f), Enumerable.Repeat(Low, 12 * 10 * 8).ToArray());
+                program.Open("test.vlm", path);
+                program.Call("Buttons_BScanEnabling");
+                Drawn(program);
+                var bscan = Field<Control>(program.Field<ScanWindow>("bscanWindow"), "DrawingArea");
+                Bitmap flat = RunningProgram.Grab(bscan);
+                int T(int value) => (int)Call(tgc, "ConvertTgcValueToCursorPosition", value);
+                Drag(tgc, "SliderArea", 10, T(0), T(30));
+                Drawn(program);
+                Assert.InRange(tgc.TGC, 29, 30);
+                int[] atZero = VolumeEngineTests.Pixels(flat), at30 = VolumeEngineTests.Pixels(RunningProgram.Grab(bscan));
+                // Within the frame line along the right and bottom edges.
+                int width = flat.Width, rows = flat.Height - 3;
+                int Middle(int[] pixels, int y) => pixels[y * width + width / 2];
+                bool Near(int a, int b) => VolumeSceneWindowTests.Near(Color.FromArgb(a), Color.FromArgb(b), 6);
+                for (int y = 0; y < rows; y++)
+                {
+                    Assert.All(Enumerable.Range(0, width - 3), x => Assert.Equal(Middle(atZero, y), atZero[y * width + x]));
+                }
+                // The top row lies a fraction of a millimetre deep: one colour step may change.
+                Assert.True(Near(Middle(atZero, 0), Middle(at30, 0)), "tgc: shallowest row");
+                Assert.False(Near(Middle(at30, 0), Middle(at30, rows - 1)), "tgc: deepest row");
             }
         }
 

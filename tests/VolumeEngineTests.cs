@@ -231,11 +231,13 @@ namespace Tests
             var run = new EngineRun();
             try
             {
-                LoadAndStart(run, path);
-                // TGCChanged: the control's value over 1000; the view answers under its type and time.
-                var tgc = new TGCMessage(15 / 1000f);
+                int[] before = Pixels(LoadAndStart(run, path).Image);
+                // TGCChanged: the control's value over 1000; the view answers under its type and
+                // time, drawn with the gain that grows with depth.
+                var tgc = new TGCMessage(1000 / 1000f);
                 run.Engine.PushMessage(tgc);
-                Assert.True(Count(run.Next("V", tgc).Image, MapColor(High)) > 1000);
+                int[] after = Pixels(run.Next("V", tgc).Image);
+                Assert.True(Enumerable.Range(0, after.Length).Count(i => after[i] != before[i]) > 1000, "the view changes");
                 Assert.True(run.Stop(), "the engine thread ends");
                 Assert.Null(run.Failure);
             }

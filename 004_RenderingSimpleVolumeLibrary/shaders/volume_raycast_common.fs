@@ -8,6 +8,7 @@ uniform vec3 ray_direction;
 uniform vec4 empty_color;       // alpha, red, green, blue
 uniform float sample_step;      // world units
 uniform float gain;
+uniform float tgc;              // dB per mm of depth (y, from the first sample)
 uniform float val_threshold;    // 0..1
 uniform vec3 box_size;
 uniform vec3 bound_start;       // object coordinates, 0..box_size
@@ -19,12 +20,13 @@ in vec3 world_position;
 in vec3 tex_position;
 
 // The voxel value is 16 bits, high byte in green and low byte in blue; the first and last voxel
-// centres lie on the box faces.
+// centres lie on the box faces. It is multiplied by the gain and by the TGC's 10^(tgc·y/20), y
+// being the depth.
 float sample_value(vec3 p)
 {
     vec3 dim = vec3(textureSize(volume_texunit, 0));
     vec4 t = texture(volume_texunit, ((p / box_size) * (dim - 1.0) + 0.5) / dim);
-    return min((t.g * 65280.0 + t.b * 255.0) / 65535.0 * gain, 1.0);
+    return min((t.g * 65280.0 + t.b * 255.0) / 65535.0 * gain * pow(10.0, tgc * p.y / 20.0), 1.0);
 }
 
 // The fragment's ray: its start on the box, its direction, and the part [tmin, tmax] of it that

@@ -131,6 +131,14 @@ namespace RenderingSimpleVolumeLibrary
         }
 
         /// <summary>
+        /// Time-gain compensation in dB per mm of depth; the volume turns it into a gain per depth.
+        /// </summary>
+        public void SetTGC(float tgc_db_per_mm)
+        {
+            _volume.TGC = tgc_db_per_mm;
+        }
+
+        /// <summary>
         /// Sets ThDown to true; nothing here sets it back to false.
         /// </summary>
         public void InvertThreshold()

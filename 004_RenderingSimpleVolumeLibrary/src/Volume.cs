@@ -32,6 +32,8 @@ namespace RenderingSimpleVolumeLibrary
 
         private float _gain;
 
+        private float _tgc;
+
         public float Threshold;
 
         public bool ThDown;
@@ -82,6 +84,20 @@ namespace RenderingSimpleVolumeLibrary
             set
             {
                 _gain = value;
+                ForceSliceUpdate();
+            }
+        }
+
+        /// <summary>
+        /// Time-gain compensation in dB per mm: a value at depth d (Y, in mm from the first sample)
+        /// is multiplied by 10^(TGC·d/20) as well as by the gain. Like Gain, it rebuilds the slices.
+        /// </summary>
+        public float TGC
+        {
+            get { return _tgc; }
+            set
+            {
+                _tgc = value;
                 ForceSliceUpdate();
             }
         }
@@ -362,6 +378,7 @@ namespace RenderingSimpleVolumeLibrary
 
             _program.SetUniform("sample_step", SampleStep);
             _program.SetUniform("gain", _gain);
+            _program.SetUniform("tgc", _tgc);
             _program.SetUniform("val_threshold", Threshold);
 
             // threshold_down is sent only in MIP mode, and val_opacity only in TextureMapping
@@ -399,15 +416,24 @@ namespace RenderingSimpleVolumeLibrary
             }
         }
 
-        protected float GetValueFromColor(byte r, byte g, byte b, byte a)
+        protected float GetValueFromColor(byte r, byte g, byte b, byte a, float depthGain)
         {
             // Packs the four bytes into one integer with alpha highest and blue lowest, applies
-            // the gain, then divides by 65535. With only g = 1 and gain 1 this gives 256 / 65535,
-            // about 0.0039. Results above 1 are clamped to 1 so the colour table lookup stays in
-            // range.
-            float value = (((a << 24) | (r << 16) | (g << 8) | b)*Gain)/65535.0f;
+            // the gain and the TGC's depthGain, then divides by 65535. With only g = 1 and both
+            // gains 1 this gives 256 / 65535, about 0.0039. Results above 1 are clamped to 1 so
+            // the colour table lookup stays in range.
+            float value = (((a << 24) | (r << 16) | (g << 8) | b)*Gain*depthGain)/65535.0f;
             if(value>1.0f) value = 1.0f;
             return value;
+        }
+
+        /// <summary>
+        /// The TGC's factor for voxel layer y, 10^(TGC·d/20) with the depth d = y · SpacingY.
+        /// </summary>
+        private float DepthGain(int y)
+        {
+            if (_tgc == 0) return 1;
+            return (float)Math.Pow(10, _tgc * y * _dataGeometry.SpacingY / 20.0);
         }
 
         private void ForceSliceUpdate()
@@ -438,7 +464,7 @@ namespace RenderingSimpleVolumeLibrary
                     // keeps x fixed and walks z (rows) and y (columns), so the texture is DimY
                     // wide and DimZ high.
                     int ind = i * _dataGeometry.DimY * _dataGeometry.DimX + j * _dataGeometry.DimX + x;
-                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3]);
+                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], DepthGain(j));
                     int i2 = i * _dataGeometry.DimY + j;
                     Color col = _trfunc.GetColor(value);
                     bytes[i2 * 4] = col.R;
@@ -462,6 +488,7 @@ namespace RenderingSimpleVolumeLibrary
             // Clamps a rounded index that lands one past the last voxel layer.
             if (y >= _dataGeometry.DimY) y = _dataGeometry.DimY - 1;
             byte[] bytes = new byte[_dataGeometry.DimX * _dataGeometry.DimZ * 4];
+            float depthGain = DepthGain(y);
             for (int i = 0; i < _dataGeometry.DimZ; i++)
             {
                 for (int j = 0; j < _dataGeometry.DimX; j++)
@@ -469,7 +496,7 @@ namespace RenderingSimpleVolumeLibrary
                     // The Y slice keeps y fixed and walks z (rows) and x (columns), so the texture
                     // is DimX wide and DimZ high.
                     int ind = i * _dataGeometry.DimY * _dataGeometry.DimX + y * _dataGeometry.DimX + j;
-                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3]);
+                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], depthGain);
                     int i2 = i * _dataGeometry.DimX + j;
                     Color col = _trfunc.GetColor(value);
                     bytes[i2 * 4] = col.R;
@@ -495,12 +522,13 @@ namespace RenderingSimpleVolumeLibrary
             byte[] bytes = new byte[_dataGeometry.DimX * _dataGeometry.DimY * 4];
             for (int i = 0; i < _dataGeometry.DimY; i++)
             {
+                float depthGain = DepthGain(i);
                 for (int j = 0; j < _dataGeometry.DimX; j++)
                 {
                     // The Z slice is one contiguous DimX by DimY layer of the volume, starting at
                     // z * DimY * DimX.
                     int ind = z * _dataGeometry.DimY * _dataGeometry.DimX + i * _dataGeometry.DimX + j;
-                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3]); ;
+                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], depthGain); ;
                     int i2 = i * _dataGeometry.DimX + j;
                     Color col = _trfunc.GetColor(value);
                     bytes[i2 * 4] = col.R;

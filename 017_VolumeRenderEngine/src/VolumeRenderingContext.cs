@@ -81,7 +81,7 @@ namespace VolumeRenderEngine
         protected float opacityTexture = 0.0f;
         protected float gain = 0.0f;
         /// <summary>
-        /// Time-gain compensation as the TGC control sends it; no window takes a depth gain yet.
+        /// Time-gain compensation in dB per mm of depth, pushed to the windows as gain is.
         /// </summary>
         protected float tgc = 0.0f;
 
@@ -176,6 +176,26 @@ namespace VolumeRenderEngine
             xDefectCutWindow.SetGain(gain);
             yDefectCutWindow.SetGain(gain);
             zDefectCutWindow.SetGain(gain);
+        }
+
+        /// <summary>
+        /// TGC goes to the same thirteen windows as gain.
+        /// </summary>
+        protected void UpdateTGC()
+        {
+            volumeWindow.SetTGC(tgc);
+            xScanWindow.SetTGC(tgc);
+            yScanWindow.SetTGC(tgc);
+            zScanWindow.SetTGC(tgc);
+            xScanCutWindow.SetTGC(tgc);
+            yScanCutWindow.SetTGC(tgc);
+            zScanCutWindow.SetTGC(tgc);
+            xDefectWindow.SetTGC(tgc);
+            yDefectWindow.SetTGC(tgc);
+            zDefectWindow.SetTGC(tgc);
+            xDefectCutWindow.SetTGC(tgc);
+            yDefectCutWindow.SetTGC(tgc);
+            zDefectCutWindow.SetTGC(tgc);
         }
         #endregion
 
@@ -460,6 +480,7 @@ namespace VolumeRenderEngine
 
             gain = Gain;
             UpdateGain();
+            UpdateTGC();
 
             volumeWindow.SetViewSize(winSizeX, winSizeY);
             volumeWindow.SetAxesText(scanText, indexText, depthText);
@@ -497,6 +518,7 @@ namespace VolumeRenderEngine
 
             gain = Gain;
             UpdateGain();
+            UpdateTGC();
 
             // Slice rendering always starts on the X scan. Only the X windows are sized here, and
             // Y and Z keep their previous view sizes.
@@ -744,6 +766,7 @@ namespace VolumeRenderEngine
         public void SetTGC(float TGC, long time)
         {
             tgc = TGC;
+            UpdateTGC();
             Render(time, MessageType.TGC);
         }
 
