@@ -201,9 +201,7 @@ namespace Tests
                 Type(thop, Field<Control>(thop, "ThOpSliderArea").Width - 5, 80);
                 Drawn(program);
                 Assert.Equal(80, thop.Opacity);
-                Bitmap opaque = RunningProgram.Grab(volume);
-                int[] before = VolumeEngineTests.Pixels(texture), after = VolumeEngineTests.Pixels(opaque);
-                int changed = Enumerable.Range(0, after.Length).Count(i => after[i] != before[i]);
+                int changed = VolumeEngineTests.Changed(texture, RunningProgram.Grab(volume));
                 Assert.True(changed > 100, "opacity: " + changed);
 
                 // TGC dragged (dB/m) on a volume of one value at every depth, 990 mm deep, in the

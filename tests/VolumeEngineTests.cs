@@ -123,6 +123,13 @@ namespace Tests
             return pixels;
         }
 
+        /// <summary>How many pixels differ between two pictures of one size.</summary>
+        internal static int Changed(Bitmap before, Bitmap after)
+        {
+            int[] a = Pixels(before), b = Pixels(after);
+            return Enumerable.Range(0, b.Length).Count(i => a[i] != b[i]);
+        }
+
         /// <summary>Loads the file and starts the volume view as the controller's StartRendering does.</summary>
         private static Frame LoadAndStart(EngineRun run, string path)
         {
@@ -231,13 +238,12 @@ namespace Tests
             var run = new EngineRun();
             try
             {
-                int[] before = Pixels(LoadAndStart(run, path).Image);
+                Bitmap before = LoadAndStart(run, path).Image;
                 // TGCChanged: the control's value over 1000; the view answers under its type and
                 // time, drawn with the gain that grows with depth.
                 var tgc = new TGCMessage(1000 / 1000f);
                 run.Engine.PushMessage(tgc);
-                int[] after = Pixels(run.Next("V", tgc).Image);
-                Assert.True(Enumerable.Range(0, after.Length).Count(i => after[i] != before[i]) > 1000, "the view changes");
+                Assert.True(Changed(before, run.Next("V", tgc).Image) > 1000, "the view changes");
                 Assert.True(run.Stop(), "the engine thread ends");
                 Assert.Null(run.Failure);
             }

@@ -428,12 +428,16 @@ namespace RenderingSimpleVolumeLibrary
         }
 
         /// <summary>
-        /// The TGC's factor for voxel layer y, 10^(TGC·d/20) with the depth d = y · SpacingY.
+        /// The TGC's factor for each voxel layer y, 10^(TGC·d/20) with the depth d = y · SpacingY.
         /// </summary>
-        private float DepthGain(int y)
+        private float[] DepthGains()
         {
-            if (_tgc == 0) return 1;
-            return (float)Math.Pow(10, _tgc * y * _dataGeometry.SpacingY / 20.0);
+            float[] gains = new float[_dataGeometry.DimY];
+            for (int y = 0; y < gains.Length; y++)
+            {
+                gains[y] = _tgc == 0 ? 1 : (float)Math.Pow(10, _tgc * y * _dataGeometry.SpacingY / 20.0);
+            }
+            return gains;
         }
 
         private void ForceSliceUpdate()
@@ -456,6 +460,7 @@ namespace RenderingSimpleVolumeLibrary
             // and is clamped to 9.
             if (x >= _dataGeometry.DimX) x = _dataGeometry.DimX - 1;
             byte[] bytes = new byte[_dataGeometry.DimY * _dataGeometry.DimZ * 4];
+            float[] depthGains = DepthGains();
             for (int i = 0; i < _dataGeometry.DimZ; i++)
             {
                 for (int j = 0; j < DataGeometry.DimY; j++)
@@ -464,7 +469,7 @@ namespace RenderingSimpleVolumeLibrary
                     // keeps x fixed and walks z (rows) and y (columns), so the texture is DimY
                     // wide and DimZ high.
                     int ind = i * _dataGeometry.DimY * _dataGeometry.DimX + j * _dataGeometry.DimX + x;
-                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], DepthGain(j));
+                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], depthGains[j]);
                     int i2 = i * _dataGeometry.DimY + j;
                     Color col = _trfunc.GetColor(value);
                     bytes[i2 * 4] = col.R;
@@ -488,7 +493,7 @@ namespace RenderingSimpleVolumeLibrary
             // Clamps a rounded index that lands one past the last voxel layer.
             if (y >= _dataGeometry.DimY) y = _dataGeometry.DimY - 1;
             byte[] bytes = new byte[_dataGeometry.DimX * _dataGeometry.DimZ * 4];
-            float depthGain = DepthGain(y);
+            float depthGain = DepthGains()[y];
             for (int i = 0; i < _dataGeometry.DimZ; i++)
             {
                 for (int j = 0; j < _dataGeometry.DimX; j++)
@@ -520,15 +525,15 @@ namespace RenderingSimpleVolumeLibrary
             // Clamps a rounded index that lands one past the last voxel layer.
             if (z >= _dataGeometry.DimZ) z = _dataGeometry.DimZ - 1;
             byte[] bytes = new byte[_dataGeometry.DimX * _dataGeometry.DimY * 4];
+            float[] depthGains = DepthGains();
             for (int i = 0; i < _dataGeometry.DimY; i++)
             {
-                float depthGain = DepthGain(i);
                 for (int j = 0; j < _dataGeometry.DimX; j++)
                 {
                     // The Z slice is one contiguous DimX by DimY layer of the volume, starting at
                     // z * DimY * DimX.
                     int ind = z * _dataGeometry.DimY * _dataGeometry.DimX + i * _dataGeometry.DimX + j;
-                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], depthGain); ;
+                    float value = GetValueFromColor(_image.Pixels[ind * 4], _image.Pixels[ind * 4 + 1], _image.Pixels[ind * 4 + 2], _image.Pixels[ind * 4 + 3], depthGains[i]); ;
                     int i2 = i * _dataGeometry.DimX + j;
                     Color col = _trfunc.GetColor(value);
                     bytes[i2 * 4] = col.R;
