@@ -96,12 +96,12 @@ namespace RenderingBaseLibrary
 
         public static bool operator ==(BoundingBox b1, BoundingBox b2)
         {
-            return !ReferenceEquals(b1, null) && b1.Equals(b2);
+            return ReferenceEquals(b1, null) ? ReferenceEquals(b2, null) : b1.Equals(b2);
         }
 
         public static bool operator !=(BoundingBox b1, BoundingBox b2)
         {
-            return !ReferenceEquals(b1, null) && !b1.Equals(b2);
+            return !(b1 == b2);
         }
 
         public bool Equals(BoundingBox other)
