@@ -180,6 +180,8 @@ namespace RenderingBaseLibrary.Objects
         protected void InitVAO()
         {
             uint count = (uint)_triangles.Count;
+            if (_vao != null)
+                _vao.ClearBuffers();
             _vao = new VAOBuffer3(count * 3);
             for (int i = 0; i < count; ++i)
             {
