@@ -72,9 +72,9 @@ namespace RenderingBaseLibrary
         public override Matrix4 GetProjectionMatrix()
         {
             float aspectRatio = (float)ViewportWidth / (float)ViewportHeight;
-            // Half-extent example: Min (-3,-1,-2) and Max (5,4,6) give max(min(2,1), max(6,4)) =
+            // Half-extent example: Min (-3,-1,-2) and Max (5,4,6) give max(max(2,1), max(6,4)) =
             // 6. _zoom does not enter here.
-            var maxSize = Math.Max(Math.Min(Math.Abs(SceneBox.Min.Z), Math.Abs(SceneBox.Min.Y)), Math.Max(Math.Abs(SceneBox.Max.Z), Math.Abs(SceneBox.Max.Y)));
+            var maxSize = Math.Max(Math.Max(Math.Abs(SceneBox.Min.Z), Math.Abs(SceneBox.Min.Y)), Math.Max(Math.Abs(SceneBox.Max.Z), Math.Abs(SceneBox.Max.Y)));
             return Matrix4.CreateOrthographicOffCenter(-maxSize, maxSize, -maxSize / aspectRatio, maxSize / aspectRatio, _zNear, _zFar);
         }
     }
@@ -102,7 +102,7 @@ namespace RenderingBaseLibrary
         public override Matrix4 GetProjectionMatrix()
         {
             float aspectRatio = (float)ViewportWidth / (float)ViewportHeight;
-            var maxSize = Math.Max(Math.Min(Math.Abs(SceneBox.Min.X), Math.Abs(SceneBox.Min.Z)), Math.Max(Math.Abs(SceneBox.Max.X), Math.Abs(SceneBox.Max.Z)));
+            var maxSize = Math.Max(Math.Max(Math.Abs(SceneBox.Min.X), Math.Abs(SceneBox.Min.Z)), Math.Max(Math.Abs(SceneBox.Max.X), Math.Abs(SceneBox.Max.Z)));
             return Matrix4.CreateOrthographicOffCenter(-maxSize, maxSize, -maxSize / aspectRatio, maxSize / aspectRatio, _zNear, _zFar);
         }
     }
@@ -135,7 +135,7 @@ namespace RenderingBaseLibrary
         public override Matrix4 GetProjectionMatrix()
         {
             float aspectRatio = (float)ViewportWidth / (float)ViewportHeight;
-            var maxSize = Math.Max(Math.Min(Math.Abs(SceneBox.Min.X), Math.Abs(SceneBox.Min.Y)), Math.Max(Math.Abs(SceneBox.Max.X), Math.Abs(SceneBox.Max.Y)));
+            var maxSize = Math.Max(Math.Max(Math.Abs(SceneBox.Min.X), Math.Abs(SceneBox.Min.Y)), Math.Max(Math.Abs(SceneBox.Max.X), Math.Abs(SceneBox.Max.Y)));
             return Matrix4.CreateOrthographicOffCenter(-maxSize, maxSize, -maxSize / aspectRatio, maxSize / aspectRatio, _zNear, _zFar);
         }
     }
@@ -189,8 +189,8 @@ namespace RenderingBaseLibrary
         public void SetZView()
         {
             LookAt = SceneBox.Center;
-            // Distance here is twice the length of Max measured from the origin.
-            Position = LookAt - Vector3.UnitZ * SceneBox.Max.Length * 2;
+            // Eye distance is twice the box diagonal.
+            Position = LookAt - Vector3.UnitZ * SceneBox.Size.Length * 2;
             Up = -Vector3.UnitY;
         }
 
