@@ -56,8 +56,8 @@ namespace RenderingBaseLibrary
             Matrix4 matrix = GetViewMatrix() * GetProjectionMatrix();
             float focalLength = matrix.M11 * p.X + matrix.M21 * p.Y + matrix.M31 * p.Z + matrix.M41;
             float aspectRatio = matrix.M12 * p.X + matrix.M22 * p.Y + matrix.M32 * p.Z + matrix.M42;
-            float projectionAngle = matrix.M13 * p.X + matrix.M23 * p.Y + matrix.M33 * p.Z + matrix.M43;
-            // Clip x and y are divided by the third clip component.
+            float projectionAngle = matrix.M14 * p.X + matrix.M24 * p.Y + matrix.M34 * p.Z + matrix.M44;
+            // Clip x and y are divided by the fourth (w) clip component.
             float x = focalLength / projectionAngle;
             float y = aspectRatio / projectionAngle;
             x = (1.0f + x) * ViewportWidth / 2.0f;
@@ -79,7 +79,7 @@ namespace RenderingBaseLibrary
             GL.GetFloat(GetPName.ProjectionMatrix, out projection);
 
             var newP = Vector4.Transform(Vector4.Transform(new Vector4(p.X, p.Y, p.Z, 1), model), projection);
-            Vector2 final = new Vector2(newP.X / newP.Z, newP.Y / newP.Z);
+            Vector2 final = new Vector2(newP.X / newP.W, newP.Y / newP.W);
 
             var x = viewport[0] + (final.X + 1) / 2.0f * viewport[2];
             var y = viewport[1] + (final.Y + 1) / 2.0f * viewport[3];
@@ -98,11 +98,11 @@ namespace RenderingBaseLibrary
 
             float c1p1 = matrix.M11 * p3.X + matrix.M21 * p3.Y + matrix.M31 * p3.Z + matrix.M41;
             float c1p2 = matrix.M12 * p3.X + matrix.M22 * p3.Y + matrix.M32 * p3.Z + matrix.M42;
-            float c1p4 = matrix.M13 * p3.X + matrix.M23 * p3.Y + matrix.M33 * p3.Z + matrix.M43;
+            float c1p4 = matrix.M14 * p3.X + matrix.M24 * p3.Y + matrix.M34 * p3.Z + matrix.M44;
 
             float c1n1 = matrix.M11 * direction.X + matrix.M21 * direction.Y + matrix.M31 * direction.Z;
             float c1n2 = matrix.M12 * direction.X + matrix.M22 * direction.Y + matrix.M32 * direction.Z;
-            float c1n4 = matrix.M13 * direction.X + matrix.M23 * direction.Y + matrix.M33 * direction.Z;
+            float c1n4 = matrix.M14 * direction.X + matrix.M24 * direction.Y + matrix.M34 * direction.Z;
 
             float c1 = (c1p1 - k1 * c1p4) / (k1 * c1n4 - c1n1);
             float c2 = (c1p2 - k2 * c1p4) / (k2 * c1n4 - c1n2);
