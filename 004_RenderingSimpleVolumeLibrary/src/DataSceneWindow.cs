@@ -89,6 +89,8 @@ namespace RenderingSimpleVolumeLibrary
                 _cubes = new MarchingCubes(cubesDataGeometry, cubesData);
                 _cubes.CubesColor = Color.Gold;
             }
+            if (RenderingMode == DataRenderingMode.TextureMapping) SetTextureRendering();
+            else if (RenderingMode == DataRenderingMode.IsoSurface) SetSurfaceRendering();
         }
 
         /// <summary>
