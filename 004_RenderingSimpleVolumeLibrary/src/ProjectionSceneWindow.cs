@@ -50,6 +50,7 @@ namespace RenderingSimpleVolumeLibrary
             _outline = new BoundingBoxShape(_volume.BoundingBox);
 
             ((CameraBase)_orthoCamera).Reset();
+            SetZoom();
         }
 
         /// <summary>
