@@ -291,9 +291,11 @@ namespace RenderingSimpleVolumeLibrary
         {
             _vao.Init(false);
 
+            if (_texture3D != null) _texture3D.Dispose();
             _texture3D = new Texture3D(_dataGeometry.DimX, _dataGeometry.DimY, _dataGeometry.DimZ);
             _texture3D.LoadFromData(_image.Pixels);
 
+            if (_texture1D != null) _texture1D.Dispose();
             _texture1D = new Texture1D(_trfunc.Dim);
             _texture1D.LoadFromData(_trfunc.Pixels);
 
