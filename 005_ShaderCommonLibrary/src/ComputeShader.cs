@@ -27,9 +27,11 @@ namespace ShaderCommonLibrary
             if (shader.Compile() == false)
             {
                 GL.GetShader(shader.ID, ShaderParameter.InfoLogLength, out int log_length);
+                string log = log_length > 0 ? GL.GetShaderInfoLog(shader.ID) : null;
+                GL.DeleteShader(shader.ID);
                 // The log is fetched before returning, so the message names the shader ID when the
                 // driver gives no log text.
-                throw new Exception("Failed to compile compute shader." + (log_length > 0 ? " Log: " + GL.GetShaderInfoLog(shader.ID) : $"shader ID: {shader.ID}"));
+                throw new Exception("Failed to compile compute shader." + (log_length > 0 ? " Log: " + log : $"shader ID: {shader.ID}"));
             }
 
             return shader;
@@ -47,11 +49,10 @@ namespace ShaderCommonLibrary
             GL.CompileShader(ID);
             GL.GetShader(ID, ShaderParameter.CompileStatus, out int code);
 
-            // A failed compile deletes the shader object at once, so the ID is no longer valid and
-            // must not be attached or deleted again.
+            // A failed compile leaves the shader object for the caller to read its log and delete;
+            // the ID must not be attached.
             if (code == 0)
             {
-                GL.DeleteShader(this.ID);
                 return false;
             }
 
