@@ -18,6 +18,7 @@ namespace ShaderCommonLibrary
         private AutoResetEvent _hasResult = new AutoResetEvent(false);
 
         private object _locker = new object();
+        private readonly object _executeLocker = new object();
         public event DelegateSingleThreadWorkerException ThreadException;
 
         public SingleThreadWorker(ThreadPriority priority)
@@ -67,21 +68,24 @@ namespace ShaderCommonLibrary
                 throw new Exception("single worker method is null");
             }
 
-            lock (_locker)
+            lock (_executeLocker)
             {
-                this._method = method;
-            }
+                lock (_locker)
+                {
+                    this._method = method;
+                }
 
-            // signal work.
-            _hasWork.Set();
+                // signal work.
+                _hasWork.Set();
 
-            // wait for completion.
-            _hasResult.WaitOne();
+                // wait for completion.
+                _hasResult.WaitOne();
 
-            // Cleared after completion so a later stray wake-up runs nothing.
-            lock (_locker)
-            {
-                this._method = null;
+                // Cleared after completion so a later stray wake-up runs nothing.
+                lock (_locker)
+                {
+                    this._method = null;
+                }
             }
         }
 
