@@ -412,9 +412,10 @@ namespace RenderingPresentation
 
 		private void DrawScanBitmap(Graphics gr)
 		{
-			Bitmap rotatedBitmap = RotateBitmap(scanBitmap);
-
-			gr.DrawImage(rotatedBitmap, DrawingArea.ClientRectangle);
+			using (Bitmap rotatedBitmap = RotateBitmap(scanBitmap))
+			{
+				gr.DrawImage(rotatedBitmap, DrawingArea.ClientRectangle);
+			}
 		}
 
 		private void DrawDefectBitmap(Graphics gr)
@@ -426,6 +427,9 @@ namespace RenderingPresentation
 			gr.DrawImage(bm, DrawingArea.ClientRectangle);
 
 			defectsContainer.DrawDefectCenters(gr);
+
+			bm.Dispose();
+			rotatedBitmap.Dispose();
 		}
 
 		/// <summary>
