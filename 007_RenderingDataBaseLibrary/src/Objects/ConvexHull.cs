@@ -116,7 +116,7 @@ namespace RenderingDataBaseLibrary.Objects
 
 			//Если отрезок AB лежит внутри CH, то в результате поиска пересечений, A рассматривается как выход из CH, но на самом деле это не так. 
 			//Поэтому знак нужно постоянно менять(инвертировать), таким образом мы находим и отрезки лежащие в CH. Если A лежит внутри CH, то меняем знак на противоположный, чтобы CH-сегменты остались:
-			bool external = Contains(CH, A); //findsigh and inverts it
+			bool external = !Contains(CH, A); //findsigh and inverts it
 
 			List<Tuple<PointF, bool>> result = new List<Tuple<PointF, bool>>();
 			while (sections.Count >= 2)
@@ -161,12 +161,12 @@ namespace RenderingDataBaseLibrary.Objects
 					sections1.RemoveAt(0);
 					sections2.RemoveAt(0);
 				}
-				if (dist1 < dist2)
+				else if (dist1 < dist2)
 				{ //добавляет точку с флагом, отвергает одну из списка
 					unitedSections.Add(new Tuple<PointF, bool>(sec1.Item1, (sec1.Item2 && sec2.Item2)));
 					sections1.RemoveAt(0);
 				}
-				if (dist2 < dist1)
+				else if (dist2 < dist1)
 				{ //добавляет точку с флагом, отвергает одну из списка
 					unitedSections.Add(new Tuple<PointF, bool>(sec2.Item1, (sec1.Item2 && sec2.Item2)));
 					sections2.RemoveAt(0);
