@@ -49,7 +49,7 @@ namespace RenderingDataBaseLibrary
 				string iline = lines[i];
 				if (iline.Trim().StartsWith("#include"))
 				{
-					string[] split = iline.Split(new char[] { ' ' });
+					string[] split = iline.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					if (split.Length > 1)
 					{
 						includedFiles.Add(split[1].Replace("\"", "").Replace("'", ""));
