@@ -200,7 +200,7 @@ namespace SliceTrackBar
 				}
 				doubleClickFired = false;
 			}
-			parent._onMouseUp(e);
+			parent._onMouseUp(parent.TranslateMouseEvent(this, e));
 		}
 
 		protected override void OnEnabledChanged(EventArgs e)
