@@ -480,9 +480,9 @@ namespace DataSetLoading
             // 2.289, so 400 becomes 174.
             littleFactor = Math.Pow(littleFactor, 1.0 / 3.0);
 
-            int pt1 = Math.Min(maxTextureDimSize, (int)((double)pixelHorizFromSaft / littleFactor));
-            int pt2 = Math.Min(maxTextureDimSize, (int)((double)pixelVertFromSaft / littleFactor));
-            int pt3 = Math.Min(maxTextureDimSize, (int)((double)pixelDepthFromSaft / littleFactor));
+            int pt1 = Math.Min(maxTextureDimSize, Math.Max(1, (int)((double)pixelHorizFromSaft / littleFactor)));
+            int pt2 = Math.Min(maxTextureDimSize, Math.Max(1, (int)((double)pixelVertFromSaft / littleFactor)));
+            int pt3 = Math.Min(maxTextureDimSize, Math.Max(1, (int)((double)pixelDepthFromSaft / littleFactor)));
 
             // Dimensions and ratios
 
@@ -541,9 +541,9 @@ namespace DataSetLoading
             littleFactor = pointCountInit / 100000.0;
             littleFactor = Math.Pow(littleFactor, 1.0 / 3.0);
 
-            int cubesPixelHorizLimit = (int)(pixelHorizFromSaft / littleFactor);
-            int cubesPixelVertLimit = (int)(pixelVertFromSaft / littleFactor);
-            int cubesPixelDepthLimit = (int)(pixelDepthFromSaft / littleFactor);
+            int cubesPixelHorizLimit = Math.Max(1, (int)(pixelHorizFromSaft / littleFactor));
+            int cubesPixelVertLimit = Math.Max(1, (int)(pixelVertFromSaft / littleFactor));
+            int cubesPixelDepthLimit = Math.Max(1, (int)(pixelDepthFromSaft / littleFactor));
 
             int dimCubesX;
             double ratioCubesX;
