@@ -16,6 +16,8 @@ namespace DataSetLoading
         private System.Threading.AutoResetEvent _hasResult = new System.Threading.AutoResetEvent(false);
         private ThreadStart _method;
         private object locker = new object();
+        private object executeLocker = new object();
+        private Exception _error;
 
         public CudaSingleThreadWorker(System.Threading.ThreadPriority priority)
         {
@@ -42,7 +44,14 @@ namespace DataSetLoading
                         // _disposed check, and the loop ends.
                         if (_method == null) continue;
 
-                        _method.Invoke();
+                        try
+                        {
+                            _method.Invoke();
+                        }
+                        catch (Exception methodError)
+                        {
+                            _error = methodError;
+                        }
                     }
 
                     _hasResult.Set();
@@ -61,18 +70,30 @@ namespace DataSetLoading
                 throw new Exception("single worker method is null");
             }
             
-            lock (locker)
+            lock (executeLocker)
             {
-                _method = method;
-            }
+                lock (locker)
+                {
+                    _method = method;
+                    _error = null;
+                }
 
-            _hasWork.Set(); // выдает добро на работу потоку, который работает с CUDA
-            // Blocks until the worker sets _hasResult after running the delegate.
-            _hasResult.WaitOne();
+                _hasWork.Set(); // выдает добро на работу потоку, который работает с CUDA
+                // Blocks until the worker sets _hasResult after running the delegate.
+                _hasResult.WaitOne();
 
-            lock (locker)
-            {
-                _method = null;
+                Exception error;
+                lock (locker)
+                {
+                    _method = null;
+                    error = _error;
+                    _error = null;
+                }
+
+                if (error != null)
+                {
+                    throw new Exception("single worker method failed", error);
+                }
             }
         }
 
