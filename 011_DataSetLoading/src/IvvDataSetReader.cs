@@ -173,9 +173,9 @@ namespace DataSetLoading
             compress = Math.Pow(compress, 1.0 / 3.0);
 
             // определяем максимальные размеры одной стороны текстуры
-            int maxHeightX = Math.Min(maxTextureDimSize, (int)(dimX / compress));
-            int maxHeightY = Math.Min(maxTextureDimSize, (int)(dimY / compress));
-            int maxHeightZ = Math.Min(maxTextureDimSize, (int)(dimZ / compress));
+            int maxHeightX = Math.Min(maxTextureDimSize, Math.Max(1, (int)(dimX / compress)));
+            int maxHeightY = Math.Min(maxTextureDimSize, Math.Max(1, (int)(dimY / compress)));
+            int maxHeightZ = Math.Min(maxTextureDimSize, Math.Max(1, (int)(dimZ / compress)));
 
             // если в кадре больше одной текселы по ширине
             int pixelHorizLimitForDataSet;
@@ -231,9 +231,9 @@ namespace DataSetLoading
             compress = Math.Pow(compress, 1.0 / 3.0);
 
             // определяем максимальные размеры одной стороны текстуры
-            int maxHeightXCubes = (int)(dimX / compress);
-            int maxHeightYCubes = (int)(dimY / compress);
-            int maxHeightZCubes = (int)(dimZ / compress);
+            int maxHeightXCubes = Math.Max(1, (int)(dimX / compress));
+            int maxHeightYCubes = Math.Max(1, (int)(dimY / compress));
+            int maxHeightZCubes = Math.Max(1, (int)(dimZ / compress));
 
             // если в кадре больше одной текселы по ширине
             int pixelHorizLimitForCubes;
