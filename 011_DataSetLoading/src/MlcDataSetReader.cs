@@ -333,9 +333,9 @@ namespace DataSetLoading
             string curLine = null;
             // Each parameter line
             foreach ( var s in parLines ) {     // foreach cycle must contain non-empty string to avoid array handling error
-                // Every line must be at least 3 characters long, or Substring throws. Keys are
+                // Lines shorter than 3 characters are skipped. Keys are
                 // 3-character prefixes such as "35:".
-                if ( s.Substring( 0, 3 ) == indStr ) {
+                if ( s.Length >= 3 && s.Substring( 0, 3 ) == indStr ) {
                     curLine = s;
                     break;
                 }
@@ -518,7 +518,7 @@ namespace DataSetLoading
         /// <param name="horizOffset">Offset from  data container left edge</param>
         private void ReadOneFile( string binFile, int vertOffset, int horizOffset )
         {
-            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open ) );
+            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite ) );
 
             try {
                 for ( int k = 0; k < frameHeight_px; k++ ) {
@@ -574,7 +574,7 @@ namespace DataSetLoading
         /// <param name="horizOffset">Offset from data container left edge</param>
         private void ReadOneFileOneSlice( string binFile, int horizOffset )
         {
-            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open ) );
+            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite ) );
 
             try {
                 for ( int k = 0; k < frameHeight_px; k++ ) {
