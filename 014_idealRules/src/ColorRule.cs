@@ -117,7 +117,8 @@ namespace idealRules
 		/// </summary>
 		public void UpdateCurrentIndex(int newIndex)
 		{
-			((ToolStripMenuItem)contextMenuStrip.Items[currentIndex + 1]).Checked = false;
+			if (currentIndex + 1 < contextMenuStrip.Items.Count)
+				((ToolStripMenuItem)contextMenuStrip.Items[currentIndex + 1]).Checked = false;
 			currentIndex = newIndex;
 			((ToolStripMenuItem)contextMenuStrip.Items[newIndex + 1]).Checked = true;
 		}
