@@ -305,7 +305,7 @@ namespace idealRules
                     labelFormat.LineAlignment = StringAlignment.Far;
                     labelFormat.Alignment = StringAlignment.Center;
                     // DirectionVertical is OR'd into the shared format and is never cleared here,
-                    // so once set it carries over to later draws.
+                    // so it carries over to later draws until LabelsOrientationVertical turns it off.
                     if (labelsVertical && !showMinMax)
                     {
                         labelFormat.FormatFlags |= StringFormatFlags.DirectionVertical;
@@ -552,10 +552,10 @@ namespace idealRules
 
                 case ObjectAlignment.Bottom:
                     labelFormat.LineAlignment = StringAlignment.Near;
-                    // No Alignment is set here, so whatever value the shared format last held is
-                    // used, anchored at x = Width.
+                    // The label is centred on the middle of the width.
+                    labelFormat.Alignment = StringAlignment.Center;
                     painter.DrawString(value.ToString(), labelFont, labelBrush,
-                                       measures[0], tickLength,
+                                       (measures[0] / 2), tickLength,
                                        labelFormat);
                     break;
 
@@ -577,7 +577,8 @@ namespace idealRules
             InsertUnitLabel(tickLabels);
             // When only one tick fits, min and max are added around it, giving the three labels
             // that PaintLabels expects.
-            if (showMinMax && tickLabels != null && tickLabels.Count == 1)
+            showMinMax = showMinMax && tickLabels != null && tickLabels.Count == 1;
+            if (showMinMax)
             {
                 tickLabels.Insert(0, CutString(minValue));
                 tickLabels.Add(CutString(maxValue));
@@ -644,7 +645,7 @@ namespace idealRules
                 // Taken after PaintTicks, so Right-side edge changes show up here.
                 tickPosPixels_out = tickPosInPixels.ToArray();
             }
-            else
+            else if (paint)
             {
                 PaintLabel(painter, bounds, minValue);
             }
@@ -672,7 +673,14 @@ namespace idealRules
         /// </summary>
         public bool LabelsOrientationVertical
         {
-            set { labelsVertical = value; }
+            set
+            {
+                labelsVertical = value;
+                if (!value)
+                {
+                    labelFormat.FormatFlags &= ~StringFormatFlags.DirectionVertical;
+                }
+            }
         }
 
         /// <summary>
