@@ -226,6 +226,9 @@ namespace ViewerControls
 
         private bool fileTitelWithExtension;
 
+        private string loadedFileName,
+            loadedFileFormat;
+
         private string[] recentFiles = new String[8];
 
         #endregion
@@ -301,6 +304,7 @@ namespace ViewerControls
 
             this.fileFormat
                 = this.RegKey.FILEFORMAT;
+            this.loadedFileFormat = this.fileFormat;
             this.dataFolder
                 = this.RegKey.DATAFOLDER;
 
@@ -513,14 +517,15 @@ namespace ViewerControls
 
             // The slot index comes from the button name, so "RecentButton3" gives 3.
             var sInd = int.Parse(((Button)sender).Name.Replace("RecentButton", ""));
-            this.fileName = this.recentFiles[sInd];
+            var recentFile = this.recentFiles[sInd];
 
             // A file that no longer exists is ignored without a message, and its entry stays in
             // the list.
-            if (this.fileName
+            if (recentFile
                 != ""
-                && File.Exists(this.fileName))
+                && File.Exists(recentFile))
             {
+                this.fileName = recentFile;
                 this.fileFormat = Path.GetExtension(this.fileName).ToLower();
 
                 this.LoadFile();
@@ -939,8 +944,11 @@ namespace ViewerControls
 
                 if (scanItem
                     == "")
-
+                {
+                    this.fileName = this.loadedFileName;
+                    this.fileFormat = this.loadedFileFormat;
                     return;
+                }
             }
 
             // The buttons stay disabled for the load until EnableButtons is called.
@@ -958,6 +966,9 @@ namespace ViewerControls
                 =
                 Path.GetDirectoryName(this.
                                       fileName);
+
+            this.loadedFileName = this.fileName;
+            this.loadedFileFormat = this.fileFormat;
 
             this.UpdateRecentFiles();
             this.UpdateQuickLoad();
