@@ -361,10 +361,10 @@ namespace ViewerControls
 
             // Slice spacing is size / (count - 1). Origin 10, size 50 and 101 slices give 0.5, so
             // a plane at 22.3 maps to 12.3 / 0.5 = 24.6, which rounds to 25. With a single slice
-            // this divides by zero.
-            double bLenghtXYZ = sB / (dB - 1);
-            double cLenghtXYZ = sC / (dC - 1);
-            double dLenghtXYZ = sD / (dD - 1);
+            // every position maps to slice 0.
+            double bLenghtXYZ = dB == 1 ? double.PositiveInfinity : sB / (dB - 1);
+            double cLenghtXYZ = dC == 1 ? double.PositiveInfinity : sC / (dC - 1);
+            double dLenghtXYZ = dD == 1 ? double.PositiveInfinity : sD / (dD - 1);
 
             // Math.Round rounds halves to even, so 24.5 maps to slice 24.
             InitPlaneGate((int)Math.Round((pB - oB) / bLenghtXYZ),
