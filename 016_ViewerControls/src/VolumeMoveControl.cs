@@ -541,7 +541,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the LeftButtonMove event
-                this.LeftButtonMove();
+                if (this.LeftButtonMove != null) this.LeftButtonMove();
             }
         }
 
@@ -558,7 +558,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_leftTick);
 
             //raise the LeftButtonEnd event
-            this.LeftButtonEnd();
+            if (this.LeftButtonEnd != null) this.LeftButtonEnd();
         }
 
         #endregion LeftButton pressed
@@ -604,7 +604,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the RightButtonMove event
-                this.RightButtonMove();
+                if (this.RightButtonMove != null) this.RightButtonMove();
             }
         }
 
@@ -621,7 +621,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_rightTick);
 
             //raise the RightButtonEnd event
-            this.RightButtonEnd();
+            if (this.RightButtonEnd != null) this.RightButtonEnd();
         }
 
         #endregion RightButton pressed
@@ -667,7 +667,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the upButtonMove event
-                this.UpButtonMove();
+                if (this.UpButtonMove != null) this.UpButtonMove();
             }
         }
 
@@ -684,7 +684,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_upTick);
 
             //raise the upButtonEnd event
-            this.UpButtonEnd();
+            if (this.UpButtonEnd != null) this.UpButtonEnd();
         }
 
         #endregion UpButton pressed
@@ -730,7 +730,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the upLeftButtonMove event
-                this.UpLeftButtonMove();
+                if (this.UpLeftButtonMove != null) this.UpLeftButtonMove();
             }
         }
 
@@ -747,7 +747,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_upLeftTick);
 
             //raise the upLeftButtonEnd event
-            this.UpLeftButtonEnd();
+            if (this.UpLeftButtonEnd != null) this.UpLeftButtonEnd();
         }
 
         #endregion UpLeftButton pressed
@@ -793,7 +793,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the upRightButtonMove event
-                this.UpRightButtonMove();
+                if (this.UpRightButtonMove != null) this.UpRightButtonMove();
             }
         }
 
@@ -810,7 +810,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_upRightTick);
 
             //raise the upRightButtonEnd event
-            this.UpRightButtonEnd();
+            if (this.UpRightButtonEnd != null) this.UpRightButtonEnd();
         }
 
         #endregion UpRightButton pressed
@@ -856,7 +856,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the downButtonMove event
-                this.DownButtonMove();
+                if (this.DownButtonMove != null) this.DownButtonMove();
             }
         }
 
@@ -873,7 +873,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_downTick);
 
             //raise the downButtonEnd event
-            this.DownButtonEnd();
+            if (this.DownButtonEnd != null) this.DownButtonEnd();
         }
         
         #endregion DownButton pressed
@@ -919,7 +919,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the DownLeftButtonMove event
-                this.DownLeftButtonMove();
+                if (this.DownLeftButtonMove != null) this.DownLeftButtonMove();
             }
         }
 
@@ -936,7 +936,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_downLeftTick);
 
             //raise the DownLeftButtonEnd event
-            this.DownLeftButtonEnd();
+            if (this.DownLeftButtonEnd != null) this.DownLeftButtonEnd();
         }
 
         #endregion DownLeftButton pressed
@@ -982,7 +982,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the DownRightButtonMove event
-                this.DownRightButtonMove();
+                if (this.DownRightButtonMove != null) this.DownRightButtonMove();
             }
         }
 
@@ -999,7 +999,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_downRightTick);
 
             //raise the DownRightButtonEnd event
-            this.DownRightButtonEnd();
+            if (this.DownRightButtonEnd != null) this.DownRightButtonEnd();
         }
 
         #endregion DownRightButton pressed
@@ -1045,7 +1045,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the zoomInButtonMove event
-                this.ZoomInButtonMove();
+                if (this.ZoomInButtonMove != null) this.ZoomInButtonMove();
             }
         }
 
@@ -1062,7 +1062,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_zoomInTick);
 
             //raise the zoomInButtonEnd event
-            this.ZoomInButtonEnd();
+            if (this.ZoomInButtonEnd != null) this.ZoomInButtonEnd();
         }
 
         #endregion ZoomInButton pressed
@@ -1108,7 +1108,7 @@ namespace ViewerControls
             if (isFreezed == false)
             {
                 //raise the zoomOutButtonMove event
-                this.ZoomOutButtonMove();
+                if (this.ZoomOutButtonMove != null) this.ZoomOutButtonMove();
             }
         }
 
@@ -1125,7 +1125,7 @@ namespace ViewerControls
             timer.Tick -= new EventHandler(timer_zoomOutTick);
 
             //raise the zoomOutButtonEnd event
-            this.ZoomOutButtonEnd();
+            if (this.ZoomOutButtonEnd != null) this.ZoomOutButtonEnd();
         }
 
         #endregion ZoomOutButton pressed
