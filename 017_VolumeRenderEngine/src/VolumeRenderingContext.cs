@@ -829,13 +829,14 @@ namespace VolumeRenderEngine
         }
 
         /// <summary>
-        /// Raycast mode does not use opacity: the current value is kept in opacityTexture and
-        /// opacity is zeroed. UpdateOpacity is not called, so the windows keep whatever opacity
-        /// they were last given.
+        /// Raycast mode does not use opacity: when leaving texture mode the current value is kept
+        /// in opacityTexture, and opacity is zeroed. UpdateOpacity is not called, so the windows
+        /// keep whatever opacity they were last given.
         /// </summary>
         public void SetRayCastRendering(long time)
         {
-            opacityTexture = opacity;
+            if (renderMode == RenderMode.TEXTURE)
+                opacityTexture = opacity;
             opacity = 0.0f;
 
             renderMode = RenderMode.RAYCAST;
@@ -873,7 +874,8 @@ namespace VolumeRenderEngine
 
         public void SetSurfaceRendering(long time)
         {
-            opacityTexture = opacity;
+            if (renderMode == RenderMode.TEXTURE)
+                opacityTexture = opacity;
             opacity = 0.0f;
 
             renderMode = RenderMode.SURFACE;
@@ -1073,6 +1075,8 @@ namespace VolumeRenderEngine
 
             if (defectMode == true)
             {
+                if (renderMode == RenderMode.TEXTURE)
+                    opacityTexture = opacity;
                 renderMode = RenderMode.RAYCAST;
                 volumeWindow.SetRayCastRendering();
                 // This extra volume frame is raised before the scan windows switch. The Render
@@ -1087,7 +1091,6 @@ namespace VolumeRenderEngine
                 yScanCutWindow.SetRayCastRendering();
                 zScanCutWindow.SetRayCastRendering();
 
-                opacityTexture = opacity;
                 opacity = 0.0f;
             }
 
