@@ -228,8 +228,8 @@ namespace MonolithShaderLibrary.Stages {
                 // period every 10 taps.
                 var argument = 2 * 3.14159274f * w * t;
 
-                // The sine-only kernel is odd around t = 0.
-                timeFilt[i] = gauss * (Single)Math.Sin(argument);
+                // The cosine kernel is even around t = 0.
+                timeFilt[i] = gauss * (Single)Math.Cos(argument);
             }
 
             // так как в шейдере при этом изменяется направление свертки, то параметры фильтра нужно развернуть
