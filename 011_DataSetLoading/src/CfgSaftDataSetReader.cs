@@ -351,7 +351,7 @@ namespace DataSetLoading
 
 		private void ReadOneFile(string actFileName, int vertInd, int horizInd)
 		{
-			BinaryReader br = new BinaryReader(File.Open(actFileName, FileMode.Open));
+			BinaryReader br = new BinaryReader(File.Open(actFileName, FileMode.Open, FileAccess.Read));
 
 			try
 			{

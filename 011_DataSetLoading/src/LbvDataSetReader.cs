@@ -229,7 +229,7 @@ namespace DataSetLoading
             }
 
             // Размер
-            BinaryReader binReader = new BinaryReader(File.Open(fileName, FileMode.Open));
+            BinaryReader binReader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read));
             binReader.BaseStream.Seek(0, SeekOrigin.Begin);
             int pixelSize = binReader.ReadInt32();
             float kadrLength_px = (float)binReader.ReadInt32() * (pixelSize - 1);
@@ -503,7 +503,7 @@ namespace DataSetLoading
 
         private void ReadOneFile(string binFile, int vertOffset, int horizOffset)
         {
-            BinaryReader binReader = new BinaryReader(File.Open(binFile, FileMode.Open));
+            BinaryReader binReader = new BinaryReader(File.Open(binFile, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int k = 0; k < frameHeight_px; k++)
@@ -561,8 +561,8 @@ namespace DataSetLoading
         private void ReadOneFile(string sinFile, string cosFile, int vertOffset, int horizOffset)
         {
 
-            BinaryReader sinReader = new BinaryReader(File.Open(sinFile, FileMode.Open));
-            BinaryReader cosReader = new BinaryReader(File.Open(cosFile, FileMode.Open));
+            BinaryReader sinReader = new BinaryReader(File.Open(sinFile, FileMode.Open, FileAccess.Read));
+            BinaryReader cosReader = new BinaryReader(File.Open(cosFile, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int k = 0; k < frameHeight_px; k++)
@@ -628,7 +628,7 @@ namespace DataSetLoading
 
         private void ReadOneFileOneSlice(string binFile, int horizOffset)
         {
-            BinaryReader binReader = new BinaryReader(File.Open(binFile, FileMode.Open));
+            BinaryReader binReader = new BinaryReader(File.Open(binFile, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int k = 0; k < frameHeight_px; k++)
@@ -695,8 +695,8 @@ namespace DataSetLoading
         private void ReadOneFileOneSlice(string sinFile, string cosFile, int horizOffset)
         {
 
-            BinaryReader sinReader = new BinaryReader(File.Open(sinFile, FileMode.Open));
-            BinaryReader cosReader = new BinaryReader(File.Open(cosFile, FileMode.Open));
+            BinaryReader sinReader = new BinaryReader(File.Open(sinFile, FileMode.Open, FileAccess.Read));
+            BinaryReader cosReader = new BinaryReader(File.Open(cosFile, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int k = 0; k < frameHeight_px; k++)

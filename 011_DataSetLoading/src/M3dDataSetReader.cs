@@ -711,7 +711,7 @@ namespace DataSetLoading
         /// <param name="horizOffset">Offset from data container left limit</param>
         protected void ReadOneFileOneSlice( string binFile, int horizOffset )
         {
-            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open ) );
+            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open, FileAccess.Read ) );
 
             try {
                 for ( int k = 0; k < sectorHeight_px; k++ ) {
@@ -779,7 +779,7 @@ namespace DataSetLoading
         /// <param name="horizOffset">Offset from data container left limit</param>
         protected void ReadOneFile( string binFile, int vertOffset, int horizOffset )
         {
-            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open ) );
+            BinaryReader reader = new BinaryReader( File.Open( binFile, FileMode.Open, FileAccess.Read ) );
 
             try {
                 // The file is read frame by frame, then row by row, then pixel by pixel, and that

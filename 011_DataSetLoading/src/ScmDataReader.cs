@@ -340,8 +340,8 @@ namespace DataSetLoading
 
             string fileNameData = fileName.Replace("Scanmap.scm", _scanItem + ".scn");
             string fileNameIndex = fileName.Replace("Scanmap.scm", _scanItem + ".idx");
-            BinaryReader reader = new BinaryReader(File.Open(fileNameData, FileMode.Open));
-            BinaryReader indexReader = new BinaryReader(File.Open(fileNameIndex, FileMode.Open));
+            BinaryReader reader = new BinaryReader(File.Open(fileNameData, FileMode.Open, FileAccess.Read));
+            BinaryReader indexReader = new BinaryReader(File.Open(fileNameIndex, FileMode.Open, FileAccess.Read));
             // Frames are read in index order. Each index entry gives the slot of that frame in the
             // scn file, so frames can be stored out of order.
             for (int n = 0; n < frameCount; n++)

@@ -205,7 +205,7 @@ namespace DataSetLoading
             int cubesZDimension = cubesFrameWidthLimit * cubesFrameHeightLimit * cubesFrameCountLimit;
             cubesSet = new ushort[cubesZDimension];
 
-            BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open));
+            BinaryReader reader = new BinaryReader(File.Open(fileName, FileMode.Open, FileAccess.Read));
             for (int n = 0; n < frameCount; n++)
             {
                 // высчитывается номер ближайшего n-го кадра в массиве cubes

@@ -236,7 +236,7 @@ namespace DataSetLoading
 
         private void ReadOneFile(string actFileName, int horizInd)
         {
-            BinaryReader br = new BinaryReader(File.Open(actFileName, FileMode.Open));
+            BinaryReader br = new BinaryReader(File.Open(actFileName, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int j = 0; j < this.pixelDepthFromFile; j++)

@@ -253,7 +253,7 @@ namespace DataSetLoading
         /// </summary>
         private void ReadOneFile(string actFileName, int horizInd)
         {
-            BinaryReader reader = new BinaryReader(File.Open(actFileName, FileMode.Open));
+            BinaryReader reader = new BinaryReader(File.Open(actFileName, FileMode.Open, FileAccess.Read));
             try
             {
                 for (int i = 0; i < pixelDepthFromFile; i++)
