@@ -188,6 +188,13 @@ namespace Tests
                 Bitmap volume = LoadAndStart(run, path).Image;
                 int lows = Count(volume, MapColor(Low)), highs = Count(volume, MapColor(High));
                 Assert.True(lows > 1000 && highs > 1000, "15-bit samples scaled as such: " + lows + " / " + highs);
+
+                // A thin volume, two samples across and large in the others: its coarse surface
+                // grid keeps one cell across instead of none.
+                var thin = new byte[2 * 700 * 600 * 2];
+                Buffer.BlockCopy(Enumerable.Repeat(High, thin.Length / 2).ToArray(), 0, thin, 0, thin.Length);
+                new DataSetLoading.IvvDataSetWriter { FileName = path, Type = DataSetLoading.DataSetType.JALBETOR_LBV, DimX = 2, DimY = 700, DimZ = 600, SizeX = 1, SizeY = 70, SizeZ = 60, Data = thin }.Write();
+                Assert.True(Count(LoadAndStart(run, path).Image, MapColor(High)) > 1000, "the thin volume is shown");
                 Assert.True(run.Stop(), "the engine thread ends");
             }
             finally
