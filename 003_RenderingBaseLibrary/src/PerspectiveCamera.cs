@@ -54,12 +54,12 @@ namespace RenderingBaseLibrary
         {
             // Row-vector order, so the view transform applies before the projection.
             Matrix4 matrix = GetViewMatrix() * GetProjectionMatrix();
-            float focalLength = matrix.M11 * p.X + matrix.M21 * p.Y + matrix.M31 * p.Z + matrix.M41;
-            float aspectRatio = matrix.M12 * p.X + matrix.M22 * p.Y + matrix.M32 * p.Z + matrix.M42;
-            float projectionAngle = matrix.M14 * p.X + matrix.M24 * p.Y + matrix.M34 * p.Z + matrix.M44;
+            float clipX = matrix.M11 * p.X + matrix.M21 * p.Y + matrix.M31 * p.Z + matrix.M41;
+            float clipY = matrix.M12 * p.X + matrix.M22 * p.Y + matrix.M32 * p.Z + matrix.M42;
+            float clipW = matrix.M14 * p.X + matrix.M24 * p.Y + matrix.M34 * p.Z + matrix.M44;
             // Clip x and y are divided by the fourth (w) clip component.
-            float x = focalLength / projectionAngle;
-            float y = aspectRatio / projectionAngle;
+            float x = clipX / clipW;
+            float y = clipY / clipW;
             x = (1.0f + x) * ViewportWidth / 2.0f;
             // NDC 0 maps to the viewport centre. Y is not flipped.
             y = (1.0f + y) * ViewportHeight / 2.0f;
