@@ -49,7 +49,7 @@ namespace RenderingSimpleVolumeLibrary
 
             _outline = new BoundingBoxShape(_volume.BoundingBox);
 
-            ((CameraBase)_orthoCamera).Reset();
+            _orthoCamera.Reset();
             SetZoom();
         }
 

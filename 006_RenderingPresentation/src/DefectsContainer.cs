@@ -66,8 +66,8 @@ namespace RenderingPresentation
         {
             // Turns the display point back into data coordinates; the value is rounded down so
             // that it stays inside the mesh.
-            int pixX = (int)Math.Floor((float)(mouseLocation.X / scaleX));
-            int pixY = (int)Math.Floor((float)(mouseLocation.Y / scaleY));
+            int pixX = (int)Math.Floor(mouseLocation.X / scaleX);
+            int pixY = (int)Math.Floor(mouseLocation.Y / scaleY);
             // Mesh values are 1-based defect numbers with 0 meaning none, hence the q - 1 index
             // into the arrays.
             int q = (int)defectsMesh[pixX, pixY];
@@ -82,8 +82,8 @@ namespace RenderingPresentation
         {
             // Same display to data mapping and 1-based lookup as FindDefectCenter; when nothing is
             // found an empty rectangle is returned.
-            int pixX = (int)Math.Floor((float)(mouseLocation.X / scaleX));
-            int pixY = (int)Math.Floor((float)(mouseLocation.Y / scaleY));
+            int pixX = (int)Math.Floor(mouseLocation.X / scaleX);
+            int pixY = (int)Math.Floor(mouseLocation.Y / scaleY);
             int q = defectsMesh[pixX, pixY];
             if (q == 0) defectSize = new Rectangle();
             else defectSize = new Rectangle((int)(defectsSizes[q - 1].X * scaleX), (int)(defectsSizes[q - 1].Y * scaleY),
