@@ -41,9 +41,8 @@ namespace RenderingBaseLibrary
             float y = (-2.0f * winY / ViewportHeight) + 1;
 
             // Uses the unscaled view, so ProjectionScale does not affect this mapping.
-            Matrix4 pm = GetProjectionMatrix() * GetNotScaledViewMatrix();
-            pm.Invert();
-            Matrix4 m = pm;
+            Matrix4 m = GetProjectionMatrix() * GetNotScaledViewMatrix();
+            m.Invert();
             // Multiplies the inverse by (x, y, 1, 1) with no division by w.
             return new Vector4(m.M11 * x + m.M12 * y + m.M13 + m.M14, m.M21 * x + m.M22 * y + m.M23 + m.M24, m.M31 * x + m.M32 * y + m.M33 + m.M34, m.M41 * x + m.M42 * y + m.M43 + m.M44);
         }
@@ -211,9 +210,8 @@ namespace RenderingBaseLibrary
 
         public SizeF GetViewportWorldSize()
         {
-            var temp = GetProjectionMatrix() * GetViewMatrix();
-            temp.Invert();
-            Matrix4 m = temp;
+            Matrix4 m = GetProjectionMatrix() * GetViewMatrix();
+            m.Invert();
             // The inverse puts these norms in world units. The factor 2 spans NDC -1 to 1.
             float height = 2 * (float)Math.Sqrt(m.M11 * m.M11 + m.M21 * m.M21 + m.M31 * m.M31);
             float width = 2 * (float)Math.Sqrt(m.M12 * m.M12 + m.M22 * m.M22 + m.M32 * m.M32);
