@@ -120,7 +120,7 @@ namespace MonolithShaderLibrary.Stages {
                 // Here -(t*t) is an integer before the division. The result is the same as the
                 // filter stage's expression.
                 var gauss = (Single)Math.Exp(-(t * t) / (2 * sigmaSquared));
-                var argument = 2 * 3.14159274f * w * t;
+                var argument = 2 * (Single)Math.PI * w * t;
 
                 // Interleaved quadrature kernel: the even index holds the cos part and the odd
                 // index the sin part, matching 2 * FILTER_LENGTH.

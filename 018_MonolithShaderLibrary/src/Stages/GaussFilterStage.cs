@@ -226,7 +226,7 @@ namespace MonolithShaderLibrary.Stages {
                 var gauss = (Single)Math.Exp(-(t * t / (2 * sigmaSquared)));
                 // w is in cycles per sample, so t counts in samples. For example w = 0.1 gives one
                 // period every 10 taps.
-                var argument = 2 * 3.14159274f * w * t;
+                var argument = 2 * (Single)Math.PI * w * t;
 
                 // The cosine kernel is even around t = 0.
                 timeFilt[i] = gauss * (Single)Math.Cos(argument);
