@@ -420,16 +420,13 @@ namespace RenderingPresentation
 
 		private void DrawDefectBitmap(Graphics gr)
 		{
-			Bitmap rotatedBitmap = RotateBitmap(defectBitmap);
+			using (Bitmap rotatedBitmap = RotateBitmap(defectBitmap))
+			using (Bitmap bm = defectsContainer.ProcessBitmap(rotatedBitmap))
+			{
+				gr.DrawImage(bm, DrawingArea.ClientRectangle);
 
-			Bitmap bm = defectsContainer.ProcessBitmap(rotatedBitmap);
-
-			gr.DrawImage(bm, DrawingArea.ClientRectangle);
-
-			defectsContainer.DrawDefectCenters(gr);
-
-			bm.Dispose();
-			rotatedBitmap.Dispose();
+				defectsContainer.DrawDefectCenters(gr);
+			}
 		}
 
 		/// <summary>
