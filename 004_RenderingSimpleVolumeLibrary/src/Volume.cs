@@ -430,14 +430,22 @@ namespace RenderingSimpleVolumeLibrary
         }
 
         /// <summary>
-        /// The TGC's factor for each voxel layer y, 10^(TGC·d/20) with the depth d = y · SpacingY.
+        /// The TGC's factor for voxel layer y, 10^(TGC·d/20) with the depth d = y · SpacingY.
+        /// </summary>
+        private float DepthGain(int y)
+        {
+            return _tgc == 0 ? 1 : (float)Math.Pow(10, _tgc * y * _dataGeometry.SpacingY / 20.0);
+        }
+
+        /// <summary>
+        /// DepthGain for each voxel layer, for the slices that cross them all.
         /// </summary>
         private float[] DepthGains()
         {
             float[] gains = new float[_dataGeometry.DimY];
             for (int y = 0; y < gains.Length; y++)
             {
-                gains[y] = _tgc == 0 ? 1 : (float)Math.Pow(10, _tgc * y * _dataGeometry.SpacingY / 20.0);
+                gains[y] = DepthGain(y);
             }
             return gains;
         }
@@ -495,7 +503,7 @@ namespace RenderingSimpleVolumeLibrary
             // Clamps a rounded index that lands one past the last voxel layer.
             if (y >= _dataGeometry.DimY) y = _dataGeometry.DimY - 1;
             byte[] bytes = new byte[_dataGeometry.DimX * _dataGeometry.DimZ * 4];
-            float depthGain = DepthGains()[y];
+            float depthGain = DepthGain(y);
             for (int i = 0; i < _dataGeometry.DimZ; i++)
             {
                 for (int j = 0; j < _dataGeometry.DimX; j++)
