@@ -215,6 +215,15 @@ namespace Tests
             var run = new EngineRun();
             try
             {
+                // A setting, a click and a save before any file: nothing to apply or write, and
+                // the save still finishes.
+                var saved = new ManualResetEventSlim();
+                run.Engine.SaveFinished += saved.Set;
+                run.Engine.PushMessage(new ThresholdMessage(20, false));
+                run.Engine.PushMessage(new MouseButtonDownMessage(System.Windows.Forms.MouseButtons.Left, Point.Empty));
+                run.Engine.PushMessage(new SaveDataMessage(broken + ".ivv", false));
+                Assert.True(saved.Wait(30000) && !File.Exists(broken + ".ivv"), "the save finishes" + (run.Failure != null ? ": " + run.Failure : ""));
+
                 bool report;
                 run.LoadStart(unknown);
                 Assert.True(run.Errors.TryTake(out report, 30000) && report, "an unknown extension is a reported load error");
@@ -225,6 +234,22 @@ namespace Tests
                 Assert.True(run.Errors.TryTake(out report, 30000) && report, "a broken file is a reported load error");
                 DataSetInfo info;
                 Assert.False(run.Loaded.TryTake(out info, 500), "no load finished for the broken file");
+
+                // The file closed while it still loads (the reader held at its first progress
+                // until the close is handled): that load shows nothing and reports no error, and
+                // the next load is shown.
+                Action<int, string> closeOnce = null;
+                closeOnce = (percent, comment) =>
+                {
+                    run.Engine.LoadProgress -= closeOnce;
+                    run.Engine.PushMessage(new CloseFileMessage());
+                    Thread.Sleep(500);
+                };
+                run.Engine.LoadProgress += closeOnce;
+                run.LoadStart(good);
+                Assert.False(run.Loaded.TryTake(out info, 2000), "no load finished for the closed file");
+                Assert.False(run.Errors.TryTake(out report, 0), "no load error for the closed file");
+                LoadAndStart(run, good);
 
                 Assert.True(run.Stop(), "the engine thread ends");
                 Assert.Null(run.Failure);

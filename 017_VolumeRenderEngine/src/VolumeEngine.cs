@@ -82,28 +82,29 @@ namespace VolumeRenderEngine
                 if (messageQueue.ContainsMessageType(MessageType.MouseButtonDown))
                 {
                     MouseButtonDownMessage m = (MouseButtonDownMessage)messageQueue.GetLastMessageOfType(MessageType.MouseButtonDown);
-                    switch (m.MouseButton)
-                    {
-                        case System.Windows.Forms.MouseButtons.Left:
-                            context.SetLeftButtonDownEventPosition(m.EventCoordinate);
-                            break;
-                        case System.Windows.Forms.MouseButtons.Right:
-                            context.SetRightButtonDownEventPosition(m.EventCoordinate);
-                            break;
-                        case System.Windows.Forms.MouseButtons.Middle:
-                            context.SetMiddleButtonDownEventPosition(m.EventCoordinate);
-                            break;
-                    }
+                    if (context != null)
+                        switch (m.MouseButton)
+                        {
+                            case System.Windows.Forms.MouseButtons.Left:
+                                context.SetLeftButtonDownEventPosition(m.EventCoordinate);
+                                break;
+                            case System.Windows.Forms.MouseButtons.Right:
+                                context.SetRightButtonDownEventPosition(m.EventCoordinate);
+                                break;
+                            case System.Windows.Forms.MouseButtons.Middle:
+                                context.SetMiddleButtonDownEventPosition(m.EventCoordinate);
+                                break;
+                        }
                 }
                 if (messageQueue.ContainsMessageType(MessageType.MouseDragging))
                 {
                     MouseDraggingMessage m = (MouseDraggingMessage)messageQueue.GetLastMessageOfType(MessageType.MouseDragging);
-                    context.SetMouseDraggingEventPosition(m.EventCoordinate);
+                    if (context != null) context.SetMouseDraggingEventPosition(m.EventCoordinate);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.MouseButtonUp))
                 {
                     MouseButtonUpMessage m = (MouseButtonUpMessage)messageQueue.GetLastMessageOfType(MessageType.MouseButtonUp);
-                    context.SetButtonUpEventPosition(m.EventCoordinate, m.TimeStamp);
+                    if (context != null) context.SetButtonUpEventPosition(m.EventCoordinate, m.TimeStamp);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.MouseWheel))
                 {
@@ -120,59 +121,61 @@ namespace VolumeRenderEngine
                 if (messageQueue.ContainsMessageType(MessageType.ActualScanSize))
                 {
                     ActualScanSizeMessage m = (ActualScanSizeMessage)messageQueue.GetLastMessageOfType(MessageType.ActualScanSize);
-                    switch (m.ActualScan)
-                    {
-                        case WindowEnum.Volume: context.SetVolumeSize(m.NewVSize.Width, m.NewVSize.Height, m.TimeStamp); break;
-                        case WindowEnum.XScan: context.SetXScanSize(m.NewXSize.Width, m.NewXSize.Height, m.TimeStamp); break;
-                        case WindowEnum.YScan: context.SetYScanSize(m.NewYSize.Width, m.NewYSize.Height, m.TimeStamp); break;
-                        case WindowEnum.ZScan: context.SetZScanSize(m.NewZSize.Width, m.NewZSize.Height, m.TimeStamp); break;
-                        case WindowEnum.XYZVolume:
-                            context.SetXYZVolumeSize(
-                                m.NewVSize.Width, m.NewVSize.Height,
-                                m.NewXSize.Width, m.NewXSize.Height,
-                                m.NewYSize.Width, m.NewYSize.Height,
-                                m.NewZSize.Width, m.NewZSize.Height,
-                                m.TimeStamp); break;
-                    }
+                    if (context != null)
+                        switch (m.ActualScan)
+                        {
+                            case WindowEnum.Volume: context.SetVolumeSize(m.NewVSize.Width, m.NewVSize.Height, m.TimeStamp); break;
+                            case WindowEnum.XScan: context.SetXScanSize(m.NewXSize.Width, m.NewXSize.Height, m.TimeStamp); break;
+                            case WindowEnum.YScan: context.SetYScanSize(m.NewYSize.Width, m.NewYSize.Height, m.TimeStamp); break;
+                            case WindowEnum.ZScan: context.SetZScanSize(m.NewZSize.Width, m.NewZSize.Height, m.TimeStamp); break;
+                            case WindowEnum.XYZVolume:
+                                context.SetXYZVolumeSize(
+                                    m.NewVSize.Width, m.NewVSize.Height,
+                                    m.NewXSize.Width, m.NewXSize.Height,
+                                    m.NewYSize.Width, m.NewYSize.Height,
+                                    m.NewZSize.Width, m.NewZSize.Height,
+                                    m.TimeStamp); break;
+                        }
                 }
                 if (messageQueue.ContainsMessageType(MessageType.VolumeOverview))
                 {
                     VolumeOverviewMessage m = (VolumeOverviewMessage)messageQueue.GetLastMessageOfType(MessageType.VolumeOverview);
-                    context.EnableVolumeOverview(m.Visible, m.TimeStamp);
+                    if (context != null) context.EnableVolumeOverview(m.Visible, m.TimeStamp);
                 }
                 
                 if (messageQueue.ContainsMessageType(MessageType.ColorMap))
                 {
                     ColorMapMessage m = (ColorMapMessage)messageQueue.GetLastMessageOfType(MessageType.ColorMap);
-                    if (m.ColorMap != null) context.SetUserColorMap(m.ColorMap, m.TimeStamp);
-                    else
-                        switch (m.ColorMapStyle)
-                        {
-                            case ColorMapStyle.Inder: context.SetInderColorMap(m.TimeStamp); break;
-                            case ColorMapStyle.Olympus: context.SetOlympusColorMap(m.TimeStamp); break;
-                            case ColorMapStyle.Acs: context.SetAcsColorMap(m.TimeStamp); break;
-                            case ColorMapStyle.Grey: context.SetGreyColorMap(m.TimeStamp); break;
-                        }
+                    if (context != null)
+                        if (m.ColorMap != null) context.SetUserColorMap(m.ColorMap, m.TimeStamp);
+                        else
+                            switch (m.ColorMapStyle)
+                            {
+                                case ColorMapStyle.Inder: context.SetInderColorMap(m.TimeStamp); break;
+                                case ColorMapStyle.Olympus: context.SetOlympusColorMap(m.TimeStamp); break;
+                                case ColorMapStyle.Acs: context.SetAcsColorMap(m.TimeStamp); break;
+                                case ColorMapStyle.Grey: context.SetGreyColorMap(m.TimeStamp); break;
+                            }
                 }
                 if (messageQueue.ContainsMessageType(MessageType.Threshold))
                 {
                     ThresholdMessage m = (ThresholdMessage)messageQueue.GetLastMessageOfType(MessageType.Threshold);
-                    context.SetThreshold(m.NewThreshold, m.IsDefect, m.TimeStamp);
+                    if (context != null) context.SetThreshold(m.NewThreshold, m.IsDefect, m.TimeStamp);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.Opacity))
                 {
                     OpacityMessage m = (OpacityMessage)messageQueue.GetLastMessageOfType(MessageType.Opacity);
-                    context.SetOpacity(m.NewOpacity, m.TimeStamp);
+                    if (context != null) context.SetOpacity(m.NewOpacity, m.TimeStamp);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.Gain))
                 {
                     GainMessage m = (GainMessage)messageQueue.GetLastMessageOfType(MessageType.Gain);
-                    context.SetGain(m.NewGain, m.TimeStamp);
+                    if (context != null) context.SetGain(m.NewGain, m.TimeStamp);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.TGC))
                 {
                     TGCMessage m = (TGCMessage)messageQueue.GetLastMessageOfType(MessageType.TGC);
-                    context.SetTGC(m.NewTGC, m.TimeStamp);
+                    if (context != null) context.SetTGC(m.NewTGC, m.TimeStamp);
                 }
 
                 if (messageQueue.ContainsMessageType(MessageType.AxesText))
@@ -184,43 +187,46 @@ namespace VolumeRenderEngine
                 if (messageQueue.ContainsMessageType(MessageType.OriginArrows))
                 {
                     OriginArrowsMessage m = (OriginArrowsMessage)messageQueue.GetLastMessageOfType(MessageType.OriginArrows);
-                    context.EnableOriginArrows(m.Visible, m.TimeStamp);
+                    if (context != null) context.EnableOriginArrows(m.Visible, m.TimeStamp);
                 }                
 
                 if (messageQueue.ContainsMessageType(MessageType.RenderMode))
                 {
                     RenderModeMessage m = (RenderModeMessage)messageQueue.GetLastMessageOfType(MessageType.RenderMode);                    
-                    switch (m.Mode)
-                    {
-                        case RenderModeEnum.RayCast: context.SetRayCastRendering(m.TimeStamp); break;
-                        case RenderModeEnum.Texture: context.SetTextureRendering(m.TimeStamp); break;
-                        case RenderModeEnum.Surface: context.SetSurfaceRendering(m.TimeStamp); break;
-                    }
+                    if (context != null)
+                        switch (m.Mode)
+                        {
+                            case RenderModeEnum.RayCast: context.SetRayCastRendering(m.TimeStamp); break;
+                            case RenderModeEnum.Texture: context.SetTextureRendering(m.TimeStamp); break;
+                            case RenderModeEnum.Surface: context.SetSurfaceRendering(m.TimeStamp); break;
+                        }
                 }
 
                 if (messageQueue.ContainsMessageType(MessageType.GateMode))
                 {
                     GateModeMessage m = (GateModeMessage)messageQueue.GetLastMessageOfType(MessageType.GateMode);
-                    switch (m.GateModeType)
-                    {
-                        case GateModeType.Full: context.SetFullGateMode(m.TimeStamp); break;
-                        case GateModeType.Cut: context.SetCutGateMode(m.TimeStamp); break;
-                    }
+                    if (context != null)
+                        switch (m.GateModeType)
+                        {
+                            case GateModeType.Full: context.SetFullGateMode(m.TimeStamp); break;
+                            case GateModeType.Cut: context.SetCutGateMode(m.TimeStamp); break;
+                        }
                 }
                 if (messageQueue.ContainsMessageType(MessageType.Slices))
                 {
                     SlicesMessage m = (SlicesMessage)messageQueue.GetLastMessageOfType(MessageType.Slices);
-                    context.EnableSlices(m.Enable, m.TimeStamp);
+                    if (context != null) context.EnableSlices(m.Enable, m.TimeStamp);
                 }
                 if (messageQueue.ContainsMessageType(MessageType.GatedPlanes))
                 {
                     GatedPlanesMessage m = (GatedPlanesMessage)messageQueue.GetLastMessageOfType(MessageType.GatedPlanes);
-                    switch (m.Planes)
-                    {
-                        case GatedPlanesEnum.XPlanes: context.EnableXPlanes(m.Visible, m.TimeStamp); break;
-                        case GatedPlanesEnum.YPlanes: context.EnableYPlanes(m.Visible, m.TimeStamp); break;
-                        case GatedPlanesEnum.ZPlanes: context.EnableZPlanes(m.Visible, m.TimeStamp); break;
-                    }
+                    if (context != null)
+                        switch (m.Planes)
+                        {
+                            case GatedPlanesEnum.XPlanes: context.EnableXPlanes(m.Visible, m.TimeStamp); break;
+                            case GatedPlanesEnum.YPlanes: context.EnableYPlanes(m.Visible, m.TimeStamp); break;
+                            case GatedPlanesEnum.ZPlanes: context.EnableZPlanes(m.Visible, m.TimeStamp); break;
+                        }
                 }
                 if (messageQueue.ContainsMessageType(MessageType.PlaneMove))
                 {
@@ -247,7 +253,7 @@ namespace VolumeRenderEngine
                 if (messageQueue.ContainsMessageType(MessageType.Defects))
                 {
                     DefectsMessage m = (DefectsMessage)messageQueue.GetLastMessageOfType(MessageType.Defects);
-                    context.EnableDefects(m.Enable, m.TimeStamp);
+                    if (context != null) context.EnableDefects(m.Enable, m.TimeStamp);
                 }
 
                 if (messageQueue.ContainsMessageType(MessageType.StartRendering))
@@ -282,41 +288,46 @@ namespace VolumeRenderEngine
                 }
 
                 // This message is pushed by LoadWorker_RunWorkerCompleted only after Read returned
-                // OK, and it carries the reader whose data is passed on here.
+                // OK, and it carries the reader whose data is passed on here. A reader that is no
+                // longer the current one was closed or replaced by a newer load while it read.
                 if (messageQueue.ContainsMessageType(MessageType.LoadFinished))
                 {
                     LoadFinishedMessage m = (LoadFinishedMessage)messageQueue.GetLastMessageOfType(MessageType.LoadFinished);
-                    Visualize(
-                                m.Reader.DataSet, m.Reader.CubesSet, m.Reader.DataBitCount,
-                                m.Reader.OriginGLX, m.Reader.OriginGLY, m.Reader.OriginGLZ,
-                                m.Reader.SizeGLX, m.Reader.SizeGLY, m.Reader.SizeGLZ,
-                                m.Reader.DimensionGLX, m.Reader.DimensionGLY, m.Reader.DimensionGLZ,
-                                m.Reader.DimensionCubesX, m.Reader.DimensionCubesY, m.Reader.DimensionCubesZ,
-                                m.Reader.DataType);
+                    if (m.Reader == reader)
+                        Visualize(
+                                    m.Reader.DataSet, m.Reader.CubesSet, m.Reader.DataBitCount,
+                                    m.Reader.OriginGLX, m.Reader.OriginGLY, m.Reader.OriginGLZ,
+                                    m.Reader.SizeGLX, m.Reader.SizeGLY, m.Reader.SizeGLZ,
+                                    m.Reader.DimensionGLX, m.Reader.DimensionGLY, m.Reader.DimensionGLZ,
+                                    m.Reader.DimensionCubesX, m.Reader.DimensionCubesY, m.Reader.DimensionCubesZ,
+                                    m.Reader.DataType);
                 }
 
                 if (messageQueue.ContainsMessageType(MessageType.Save))
                 {
                     SaveDataMessage m = (SaveDataMessage)messageQueue.GetLastMessageOfType(MessageType.Save);
-                    // The bytes and all sizes come from the current context, so a Save message is
-                    // only handled after a file has finished loading.
-                    byte[] bytes = context.GetByteData();
-                    IvvDataSetWriter writer = new IvvDataSetWriter()
+                    // The bytes and all sizes come from the current context, so nothing is written
+                    // while no file is loaded; SaveFinished is raised either way.
+                    if (context != null)
                     {
-                        FileName = m.FileName,
-                        Type = context.DataType,
-                        DimX = context.DimX,
-                        DimY = context.DimY,
-                        DimZ = context.DimZ,
-                        SizeX = m.IsBScan ? 0.0001f : context.SizeX,
-                        SizeY = context.SizeY,
-                        SizeZ = context.SizeZ,
-                        OriginX = context.OriginX,
-                        OriginY = context.OriginY,
-                        OriginZ = context.OriginZ,
-                        Data = bytes
-                    };
-                    writer.Write();
+                        byte[] bytes = context.GetByteData();
+                        IvvDataSetWriter writer = new IvvDataSetWriter()
+                        {
+                            FileName = m.FileName,
+                            Type = context.DataType,
+                            DimX = context.DimX,
+                            DimY = context.DimY,
+                            DimZ = context.DimZ,
+                            SizeX = m.IsBScan ? 0.0001f : context.SizeX,
+                            SizeY = context.SizeY,
+                            SizeZ = context.SizeZ,
+                            OriginX = context.OriginX,
+                            OriginY = context.OriginY,
+                            OriginZ = context.OriginZ,
+                            Data = bytes
+                        };
+                        writer.Write();
+                    }
                     if (SaveFinished != null) SaveFinished();
                 }
 
@@ -342,13 +353,13 @@ namespace VolumeRenderEngine
 
         /// <summary>
         /// Releases the rendering context and the reader and empties the message queue. After this,
-        /// context is null until the next Visualize. Handlers above that do not test context would
-        /// then meet a null context.
+        /// context is null until the next Visualize, and the handlers above leave out what needs it.
+        /// A reader still being read on the worker is only let go, not disposed under it.
         /// </summary>
         private void contextDispose()
         {
             if (context != null) { context.Dispose(); context = null; }
-            if (reader != null) { reader.Dispose(); reader = null; }
+            if (reader != null) { if (!loadWorker.IsBusy) reader.Dispose(); reader = null; }
             messageQueue.ClearQueue();
         }
 
@@ -392,9 +403,10 @@ namespace VolumeRenderEngine
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(currentLanguage);
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(currentLanguage);
             // The result is kept in a field for RunWorkerCompleted. An exception thrown by Read
-            // leaves Unknown in place.
+            // leaves Unknown in place. The reader read is handed on as the worker's result.
             loadError = LoadingErrorEnum.Unknown;
             loadError = (e.Argument as DataSetReader).Read();
+            e.Result = e.Argument;
         }
 
         private void Reader_LoadStateEvent(int percentLoaded, string comment)
@@ -419,9 +431,9 @@ namespace VolumeRenderEngine
             else
             {
                 Trace.WriteLine("Reader has finished");
-                // The reader is handed back to the message thread, so Visualize and context
-                // creation run there and not on the worker thread.
-                PushMessage(new LoadFinishedMessage(reader));
+                // The reader that was read is handed back to the message thread, so Visualize and
+                // context creation run there and not on the worker thread.
+                PushMessage(new LoadFinishedMessage((DataSetReader)e.Result));
             }
         }
 
