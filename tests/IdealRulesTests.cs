@@ -62,5 +62,16 @@ namespace Tests
             Assert.Equal(new[] { 0, 50, 100, 150, 200, 250 }, r.pixels);
             Assert.Equal(Labels(0, 0.01, 0.02, 0.03, 0.04, 0.05), r.labels);
         }
+
+        [Fact]
+        public void NiceLimitsOnAShortAreaGiveOneTickAtTheMinimum()
+        {
+            // Under 50 pixels the step is zero; the nice-limits mode then takes the single tick.
+            var generator = System.Activator.CreateInstance(typeof(IdealAxisControl).Assembly.GetType("idealRules.ScaleGenerator"));
+            var args = new object[] { new Rectangle(0, 0, 40, 26), 13.0, 87.0, true, null, null };
+            generator.GetType().GetMethods().Single(m => m.Name == "CalculateTickSpacing" && m.GetParameters().Length == 6).Invoke(generator, args);
+            Assert.Equal(new[] { 13.0 }, (List<double>)args[5]);
+            Assert.Equal(new[] { "13" }, (List<string>)args[4]);
+        }
     }
 }

@@ -233,10 +233,10 @@ namespace idealRules
             double spaceBetweenTicks = CalculateNiceMinMax(bounds, ref currentMinValue, ref currentMaxValue, out numberOfTicks);
 
             //generate labels, tick positions and value of each tick
-            if (usingNiceMinMax)
+            if (usingNiceMinMax && spaceBetweenTicks != 0)
             {
                 // Ticks are laid out from the raw limits with the nice step, without moving them
-                // onto round values.
+                // onto round values. A zero step (a short area) gets the single tick below.
                 GenerateTickLabels(minimum, maximum, spaceBetweenTicks);
                 return;
             }
