@@ -76,6 +76,7 @@ namespace Tests
                 editor.SelectColorTable();
                 var lut = Field<ColorLutControl>(editor, "ColorLut");
                 Assert.Equal(13, lut.GetLutData().Count);
+                byte[,] original = thop.ColorMap;
 
                 // The second stop (10 %) is dragged to 15 %; the first stays where it is.
                 int X(int percent) => 10 + percent * (lut.ClientSize.Width - 20) / 100;
@@ -94,6 +95,9 @@ namespace Tests
 
                 // Save writes the editor's table under the name given (here "Mine").
                 CLThelper.WriteCLT(Path.Combine(ExternalDataHelper.ColorTablePath, "Mine.clt"), lut.GetLutData());
+                // Reset in the list's context menu brings the table back as it was before the edit.
+                Call(editor, "contextMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal(Row(original, 1), Row(thop.ColorMap, 1));
                 editor.Dispose();
             }
 

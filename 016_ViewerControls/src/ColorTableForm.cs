@@ -244,8 +244,8 @@ namespace ViewerControls
         {
             // Edits always apply to the entry currently selected in the list.
             CLTs item = (CLTs)this.ColorTableList.Items[this.ColorTableList.SelectedIndex];
-            item.colorBlend = ColorTable;
             item.modified = true;
+            item.colorBlend = ColorTable;
             this.ColorTableList.Refresh();
 
             this.ColorTableChangingEvent();
