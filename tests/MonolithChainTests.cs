@@ -25,13 +25,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ChainReconstructsAPointReflectorAtItsPlaceAndMaskedSignalsDoNotCount(bool doHilbert)
+        [InlineData(true, 5f)]
+        [InlineData(false, 2.5f)]
+        public void ChainReconstructsAPointReflectorAtItsPlaceAndMaskedSignalsDoNotCount(bool doHilbert, float recStep)
         {
-            // The reflector at x = 40 mm, depth 60 mm: voxel (8, 0, 12) of 5 mm. Probes 19 to 29
-            // are masked out; their signals hold a deeper reflector (x = 120, depth 150 mm) that
-            // eleven probes would see within the beam angle, against five for the real one.
+            // The reflector at x = 40 mm, depth 60 mm: voxel (8, 0, 12) of 5 mm, (16, 0, 24) of the
+            // configured step 2.5 mm. Probes 19 to 29 are masked out; their signals hold a deeper
+            // reflector (x = 120, depth 150 mm) that eleven probes would see within the beam
+            // angle, against five for the real one.
             var data = new float[Probes * Samples];
             var map = new int[Probes];
             for (int p = 0; p < Probes; p++)
@@ -56,7 +57,8 @@ namespace Tests
                 ADCFrequency = AdcFrequency,
                 SignalFrequency = SignalFrequency,
                 FilterBandwidth100pc = true,
-                DoHilbert = doHilbert
+                DoHilbert = doHilbert,
+                RecStep = recStep
             });
             int nx = container.Nx, ny = container.Ny, nz = container.Nz;
 
@@ -78,8 +80,8 @@ namespace Tests
             int at = Array.IndexOf(volume, max);
             int iz = at % nz, ix = at / nz % nx, iy = at / nz / nx;
             Assert.Equal(0, iy);
-            Assert.InRange(ix, 7, 9);
-            Assert.InRange(iz, 11, 13);
+            Assert.InRange(ix, 40 / recStep - 1, 40 / recStep + 1);
+            Assert.InRange(iz, 60 / recStep - 1, 60 / recStep + 1);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace MonolithShaderLibrary {
 
 
         /// <summary>Шаг реконструкции.</summary>
-        public Single RecStep = 5f;
+        public Single RecStep { get { return _config.RecStep; } }
 
 
 
